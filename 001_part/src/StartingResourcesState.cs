@@ -1,0 +1,104 @@
+using UnityEngine;
+using System.Collections;
+
+
+/// <summary>
+/// Editor state that edits the level's starting resources, timer values and egg counts as text
+/// fields, then writes them back to the LevelDesigner as integers.
+/// </summary>
+public class StartingResourcesState : LevelDesigner.ILevelDesignerState
+{
+	public StartingResourcesState()
+	{
+	}
+	
+	/// <summary>
+	/// Holds the text being edited, keyed by the same names used in DrawGUI, EnterState and Update;
+	/// a key missing from any of the three is never shown or never written back.
+	/// </summary>
+	Hashtable mResTable = new Hashtable();
+
+	//-------------------------------------------------------------------------------
+
+	public void Update(LevelDesigner ld)
+	{
+		// Runs every frame, so each keystroke is written straight back; Convert.ToInt32 on a null
+		// entry gives 0, and the digits-only filter keeps the string parseable unless it is too
+		// long for an int.
+		ld.mGold    = System.Convert.ToInt32(mResTable["Gold"]);
+		ld.mStones  = System.Convert.ToInt32(mResTable["Stones"]);
+		ld.mJoy     = System.Convert.ToInt32(mResTable["Joy"]);
+		ld.mBuilders= System.Convert.ToInt32(mResTable["Builders"]);
+		ld.mPriests = System.Convert.ToInt32(mResTable["Priests"]);
+        ld.mTime    = System.Convert.ToInt32(mResTable["LevelTimeInSecond"]);
+        ld.mTimerSoundThreshold    = System.Convert.ToInt32(mResTable["TimerSoundThreshold"]);
+        ld.mFoodEgg     = System.Convert.ToInt32(mResTable["FoodEgg"]);
+		ld.mRockEgg     = System.Convert.ToInt32(mResTable["RockEgg"]);
+		ld.mFastUnkownEgg   = System.Convert.ToInt32(mResTable["FastUnknownEgg"]);
+		ld.mSlowUnknownEgg  = System.Convert.ToInt32(mResTable["SlowUnknownEgg"]);
+	}
+
+	//-------------------------------------------------------------------------------
+
+	public void DrawGUI(LevelDesigner ld)
+	{
+        // Start here is fixed.
+		GUILayout.BeginArea(new Rect(ld.DockingPoint.x + 20, ld.DockingPoint.y + 105, 250, 550));
+        
+        BldldResourceGUI("Gold");
+		BldldResourceGUI("Stones");
+		BldldResourceGUI("Joy");
+		BldldResourceGUI("Builders");
+		BldldResourceGUI("Priests");
+        BldldResourceGUI("LevelTimeInSecond");
+        BldldResourceGUI("TimerSoundThreshold");
+        BldldResourceGUI("FoodEgg");
+        BldldResourceGUI("RockEgg");
+        BldldResourceGUI("FastUnknownEgg");
+		BldldResourceGUI("SlowUnknownEgg");
+		
+		GUILayout.EndArea();
+	}
+	
+	//-------------------------------------------------------------------------------
+
+	void BldldResourceGUI(string key)
+	{
+		GUILayout.BeginHorizontal();
+			GUILayout.Label(key + ": ");
+			// Filtering both before and after the TextField means non-digit characters typed this
+			// frame are stripped before the value is stored or converted.
+			mResTable[key] = StringUtils.ClearNonNumericInString(mResTable[key] as string);
+			mResTable[key] = GUILayout.TextField(mResTable[key] as string);
+			mResTable[key] = StringUtils.ClearNonNumericInString(mResTable[key] as string);
+		GUILayout.EndHorizontal();
+	}
+
+	//-------------------------------------------------------------------------------
+
+	public void EnterState(LevelDesigner ld)
+	{
+		// Seeds the fields from the current level values; this must run before the first Update,
+		// or the null entries would overwrite every value with 0.
+		mResTable["Gold"]     = ld.mGold.ToString();
+		mResTable["Stones"]   = ld.mStones.ToString();
+		mResTable["Joy"]      = ld.mJoy.ToString();
+		mResTable["Builders"] = ld.mBuilders.ToString();
+		mResTable["Priests"]  = ld.mPriests.ToString();
+		mResTable["LevelTimeInSecond"]   = ld.mTime.ToString();
+		mResTable["TimerSoundThreshold"]   = ld.mTimerSoundThreshold.ToString();
+        mResTable["FoodEgg"]  = ld.mFoodEgg.ToString();
+		mResTable["RockEgg"]  = ld.mRockEgg.ToString();
+		mResTable["FastUnknownEgg"]  = ld.mFastUnkownEgg.ToString();
+		mResTable["SlowUnknownEgg"]  = ld.mSlowUnknownEgg.ToString();
+	}
+
+	//-------------------------------------------------------------------------------
+
+	public void LeaveState(LevelDesigner ld)
+	{
+		
+	}
+
+	//-------------------------------------------------------------------------------
+}
