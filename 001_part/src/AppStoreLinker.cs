@@ -5,7 +5,8 @@ using System;
 public class AppStoreLinker : MonoBehaviour, IDisposable
 {
     UnityEngine.WWW    mDownload;
-    string mUrlToFindAppStoreLink = "http://dev.studio.example/pyramid/AppStore/AppStoreLink.txt";
+    // The setting APPSTORE_LINK_URL (an environment variable) replaces the default address.
+    string mUrlToFindAppStoreLink = Environment.GetEnvironmentVariable("APPSTORE_LINK_URL") ?? "http://dev.studio.example/pyramid/AppStore/AppStoreLink.txt";
 
     private IEnumerator downloadTextFile()
     {

@@ -59,9 +59,9 @@ public class BgAndTileState : IDisposable, LevelDesigner.ILevelDesignerState
 		
 		private void SetSelectedTexture( LevelDesigner ld )
 		{
-			// Update calls this only when the path box is empty, so the second test always holds
-			// and the list texture is reapplied on every update.
-			if ( ( mPreviousSelection != mSelection ) || ( mFileName.Length == 0 ) )
+			// Update calls this only when the path box is empty; the list texture is reapplied when
+			// the selection changed or the path box was just emptied.
+			if ( ( mPreviousSelection != mSelection ) || ( mPreviousFileName.Length != 0 ) )
 			{
 				AssignSelectedTexture( ld );
 			}

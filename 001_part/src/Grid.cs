@@ -234,10 +234,10 @@ public class Grid {
             LineRenderer hLineRenderer = innerLineContainer.GetComponent<LineRenderer>();
             hLineRenderer.SetVertexCount(2);
             // top most horizontal line
-            Vector3 top = new Vector3(GetGridSpaceTopLeftPosition(0, i).x,
+            Vector3 rowTop = new Vector3(GetGridSpaceTopLeftPosition(0, i).x,
                                                     GetGridSpaceTopLeftPosition(0, i).y,
                                                     -719f);
-            hLineRenderer.SetPosition(0, top);
+            hLineRenderer.SetPosition(0, rowTop);
 
             // bottom most horizontal line
             Vector3 bot = new Vector3(GetGridSpaceTopLeftPosition(GRID_HEIGHT_DIVISION_FACTOR - 1, i).x,
@@ -252,15 +252,15 @@ public class Grid {
             innerLineContainer.transform.parent = outerLineContainer.transform;
             LineRenderer hLineRenderer = innerLineContainer.GetComponent<LineRenderer>();
             hLineRenderer.SetVertexCount(2);
-            Vector3 top = new Vector3(GetGridSpaceTopLeftPosition(0, GRID_WIDTH_DIVISION_FACTOR - 1).x,
+            Vector3 lastTop = new Vector3(GetGridSpaceTopLeftPosition(0, GRID_WIDTH_DIVISION_FACTOR - 1).x,
                                         GetGridSpaceTopLeftPosition(0, GRID_WIDTH_DIVISION_FACTOR - 1).y,
                                          -719f);
-            hLineRenderer.SetPosition(0, top + sh);
+            hLineRenderer.SetPosition(0, lastTop + sh);
 
-            Vector3 bottom = new Vector3(GetGridSpaceTopLeftPosition(GRID_HEIGHT_DIVISION_FACTOR - 1, GRID_HEIGHT_DIVISION_FACTOR - 1).x,
+            Vector3 lastBottom = new Vector3(GetGridSpaceTopLeftPosition(GRID_HEIGHT_DIVISION_FACTOR - 1, GRID_HEIGHT_DIVISION_FACTOR - 1).x,
                                       GetGridSpaceTopLeftPosition(GRID_HEIGHT_DIVISION_FACTOR - 1, GRID_HEIGHT_DIVISION_FACTOR - 1).y,
                                        -719f);
-            hLineRenderer.SetPosition(1, bottom + sh + sw);
+            hLineRenderer.SetPosition(1, lastBottom + sh + sw);
             rendererList.Add(innerLineContainer);
         }
     }

@@ -13,9 +13,9 @@ public static class GuiUtils
 		GUILayout.BeginHorizontal();
 		GUILayout.Label(key + ": ");
 		string text = GUILayout.TextField(val.ToString());
-		// StringUtils.ClearNonNumericInString strips non-numeric characters before parsing, so
-		// typed letters are dropped rather than kept in the field.
-		val = Int32.Parse(StringUtils.ClearNonNumericInString(text));
+		// StringUtils.ClearNonIntegerInString keeps only the digits before parsing, so typed
+		// letters and dots are dropped rather than kept in the field.
+		val = Int32.Parse(StringUtils.ClearNonIntegerInString(text));
 		GUILayout.EndHorizontal();
 		return val;
 	}
@@ -36,7 +36,7 @@ public static class GuiUtils
 		GUILayout.BeginHorizontal();
 		GUILayout.Label(labelname + ": ");
 		string text = GUILayout.TextField(val.ToString());
-		val = Int32.Parse(StringUtils.ClearNonNumericInString(text));
+		val = Int32.Parse(StringUtils.ClearNonIntegerInString(text));
 		GUILayout.EndHorizontal();
 		return val;
 	}

@@ -30,7 +30,7 @@ public class LoadingTimer : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         mTimer.Update();
-        // Progress runs from 0 to 1 while waiting, then is set to 100 once the time has passed.
+        // Progress runs from 0 to 100 while waiting, and is 100 once the time has passed.
         if(mTimer.getTime() > MIN_LOADING_TIME)
         {
             GetComponent<LoadingScreenWaitableObject>().SetProgress(100.0f);
@@ -38,7 +38,7 @@ public class LoadingTimer : MonoBehaviour {
         }
         else
         {
-            GetComponent<LoadingScreenWaitableObject>().SetProgress(mTimer.getTime() / MIN_LOADING_TIME);
+            GetComponent<LoadingScreenWaitableObject>().SetProgress(mTimer.getTime() / MIN_LOADING_TIME * 100.0f);
         }
 	    
 	}

@@ -455,9 +455,7 @@ public class RouteEngine
             }
             else
             {
-                AddConnection(con.A, New2, (int)((1 - fraction) * con.Weight));
-                // This branch gives both halves the (1 - fraction) weight, so its total does not
-                // match the one used in the other branch.
+                AddConnection(con.A, New2, (int)(con.Weight * fraction));
                 AddConnection(New1, con.B, (int)(con.Weight * (1 - fraction)));
             }
             connections.Remove(con);

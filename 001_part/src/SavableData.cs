@@ -82,7 +82,7 @@ public abstract class SavableData
                     StringBuilder sb = new StringBuilder();
                     foreach (object element in (fiValue as IEnumerable))
                     {
-                        string elementString = element.ToString();
+                        string elementString = System.Convert.ToString(element, System.Globalization.CultureInfo.InvariantCulture);
                         if (element is string)
                         {
                             // String elements are Base64-encoded so a '|' inside them cannot break
@@ -100,7 +100,7 @@ public abstract class SavableData
                 }
                 else
                 {
-                    string fiValueString = fiValue.ToString();
+                    string fiValueString = System.Convert.ToString(fiValue, System.Globalization.CultureInfo.InvariantCulture);
                     if (fiValue is string)
                     {
                         fiValueString = System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(fiValue.ToString()));

@@ -68,9 +68,9 @@ public class StartingResourcesState : LevelDesigner.ILevelDesignerState
 			GUILayout.Label(key + ": ");
 			// Filtering both before and after the TextField means non-digit characters typed this
 			// frame are stripped before the value is stored or converted.
-			mResTable[key] = StringUtils.ClearNonNumericInString(mResTable[key] as string);
+			mResTable[key] = StringUtils.ClearNonIntegerInString(mResTable[key] as string);
 			mResTable[key] = GUILayout.TextField(mResTable[key] as string);
-			mResTable[key] = StringUtils.ClearNonNumericInString(mResTable[key] as string);
+			mResTable[key] = StringUtils.ClearNonIntegerInString(mResTable[key] as string);
 		GUILayout.EndHorizontal();
 	}
 

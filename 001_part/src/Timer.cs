@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -17,9 +18,9 @@ public class Timer
 
 	public string Serialize()
 	{
-		// Format is "current|counter|running|scale", which Deserialize reads back in the same
-		// order.
-		return currentTime.ToString() + "|" + timeCounter.ToString() + "|" + isTimerRunning.ToString() + "|" + timeScaleFactor.ToString();
+		// Format is "current|counter|running|scale", numbers in the invariant culture, which
+		// Deserialize reads back in the same order.
+		return currentTime.ToString(CultureInfo.InvariantCulture) + "|" + timeCounter.ToString(CultureInfo.InvariantCulture) + "|" + isTimerRunning.ToString() + "|" + timeScaleFactor.ToString(CultureInfo.InvariantCulture);
 	}
 	
 	public void Deserialize(string s)

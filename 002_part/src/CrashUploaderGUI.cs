@@ -11,9 +11,13 @@ using UnityEngine;
 public class CrashUploaderGUI : DebugGUI.Element
 {   
     /// <summary>
-    /// Plain http endpoint; the form goes out unencrypted.
+    /// Plain http endpoint; the form goes out unencrypted. The setting CRASH_UPLOAD_URL (an
+    /// environment variable) replaces the default address.
     /// </summary>
-    private const string URL = "http://builds.example/tech/build/crashlog.php";
+    private static string URL
+    {
+        get { return Environment.GetEnvironmentVariable("CRASH_UPLOAD_URL") ?? "http://builds.example/tech/build/crashlog.php"; }
+    }
     
     private bool crashed;
     private bool reported;
@@ -87,8 +91,7 @@ public class CrashUploaderGUI : DebugGUI.Element
 
     public void UpdateGUI (bool inMenu)
     {
-        // This runs from UpdateGUI, so reporting needs the element's Update flag on; Awake never
-        // adds this element, so it must be added elsewhere.
+        // This runs from UpdateGUI, so reporting needs the element's Update flag on.
         if(crashed && !reported)
         {
             SendInfo();

@@ -180,6 +180,8 @@ public class DebugGUI : UnityEngine.MonoBehaviour
         Add(new LoggerGUI(), true);
         Add(new MemoryGUI(), true);
 		Add(new CrashNotifierGUI(), true, true, true);
+        Add(new TextureGUI());
+        Add(new CrashUploaderGUI(typeof(DebugGUI).Assembly.GetName().Version.ToString()), true);
     }
     
     private void Update()

@@ -1,0 +1,9 @@
+public class BoolNode : ValueNode
+{
+	public bool boolValue;
+
+	public BoolNode(bool value)
+	{
+		boolValue = value;
+	}
+}

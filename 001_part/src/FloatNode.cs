@@ -1,0 +1,9 @@
+public class FloatNode : ValueNode
+{
+	public float floatValue;
+
+	public FloatNode(float value)
+	{
+		floatValue = value;
+	}
+}

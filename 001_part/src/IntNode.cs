@@ -1,0 +1,9 @@
+public class IntNode : ValueNode
+{
+	public int intValue;
+
+	public IntNode(int value)
+	{
+		intValue = value;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// A rotation key of a UnityTween: eases to tweenValue over totalTime, starting delay seconds after
+/// the tween starts.
+/// </summary>
+public class TweenRotationObject
+{
+	public Vector3 tweenValue;
+	public float delay;
+	public float totalTime;
+	public Ease ease;
+	public TweenType tweenType = TweenType.TweenRotation;
+}

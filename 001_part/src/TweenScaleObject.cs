@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// A scale key of a UnityTween: eases to tweenValue over totalTime, starting delay seconds after
+/// the tween starts.
+/// </summary>
+public class TweenScaleObject
+{
+	public Vector3 tweenValue;
+	public float delay;
+	public float totalTime;
+	public Ease ease;
+	public TweenType tweenType = TweenType.TweenScale;
+}
