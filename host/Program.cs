@@ -10,9 +10,9 @@ static class Program
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 60;
 
-		// The object kept across levels, with the log hook that the debug overlays use.
+		// The object kept across levels, with the log hook that the debug overlays use and the metrics client.
 		LogManager log = LogManager.Instance;
-		new GameObject("PermanentObject", typeof(PermanentObject), typeof(ServiceManager), typeof(OnScreenLog));
+		new GameObject("PermanentObject", typeof(PermanentObject), typeof(ServiceManager), typeof(OnScreenLog), typeof(MetricsManagerScript));
 		DebugGUI.Create();
 
 		// The named objects that the game's components look up as they start.

@@ -98,16 +98,51 @@ namespace UnityEngine
                 if (!(pair.Key is Component) || pair.Key is Transform) continue;
                 foreach (FieldInfo f in AllFields(pair.Key.GetType(), typeof(MonoBehaviour)))
                 {
-                    object value = f.GetValue(pair.Key);
-                    Object o = value as Object;
-                    if ((object)o != null && map.ContainsKey(o)) value = map[o];
-                    f.SetValue(pair.Value, value);
+                    object value;
+                    if (CopyValue(f.GetValue(pair.Key), map, 0, out value)) f.SetValue(pair.Value, value);
                 }
                 Behaviour b = pair.Key as Behaviour;
                 if (b != null) ((Behaviour)pair.Value).enabledFlag = b.enabledFlag;
             }
             if (clone.activeInHierarchy) clone.ActivationChanged(true);
             return map[original];
+        }
+
+        /// <summary>
+        /// What a clone's field gets, as the engine serializes it: values, strings and engine objects
+        /// (pointed at their copies inside the cloned tree) as they are; arrays, lists and
+        /// [Serializable] classes copied deeply; anything else keeps the clone's own (false).
+        /// </summary>
+        static bool CopyValue(object value, Dictionary<Object, Object> map, int depth, out object copy)
+        {
+            copy = value;
+            Object o = value as Object;
+            if (value == null || value is string || value.GetType().IsValueType) return true;
+            if ((object)o != null) { if (map.ContainsKey(o)) copy = map[o]; return true; }
+            if (depth > 7) return false;
+            Type type = value.GetType();
+            object item;
+            if (value is Array)
+            {
+                Array array = (Array)((Array)value).Clone();
+                for (int i = 0; i < array.Length; i++)
+                    if (CopyValue(array.GetValue(i), map, depth + 1, out item)) array.SetValue(item, i);
+                copy = array;
+                return true;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+                foreach (object element in (System.Collections.IList)value)
+                    list.Add(CopyValue(element, map, depth + 1, out item) ? item : null);
+                copy = list;
+                return true;
+            }
+            if (!type.IsSerializable || typeof(Delegate).IsAssignableFrom(type)) return false;
+            copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(value, null);
+            foreach (FieldInfo f in AllFields(type, typeof(object)))
+                if (CopyValue(f.GetValue(value), map, depth + 1, out item)) f.SetValue(copy, item);
+            return true;
         }
 
         static GameObject CloneObject(GameObject src, Dictionary<Object, Object> map)

@@ -40,9 +40,7 @@ namespace Game.Tests
 
         static string TempDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "g4-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "leveldesigner-" + Guid.NewGuid().ToString("N"))).FullName;
         }
 
         /// <summary>A repository holding level 3's files, a working copy of it (SVNUtils') and a second one.</summary>
@@ -73,7 +71,6 @@ namespace Game.Tests
             LevelDesigner ld = OpenDesigner(3);
 
             Click("Lock & Edit");
-            StandIn.Step();
             Assert.False(ld.mLocked);
             Assert.Contains(StandIn.GuiTranscript, l => l.StartsWith("Box: ") && l.Contains("bob"));
             Assert.False(Drawn("Button: Waypoints & Roads"));
@@ -83,7 +80,6 @@ namespace Game.Tests
             File.WriteAllText(Path.Combine(wc, "Level3.txt"), "v2");
             StandIn.QueueText("SVN Commit Comment :", "moved the well");
             Click("Unlock & Commit");
-            StandIn.Step();
             Assert.False(ld.mLocked);
             Assert.Contains(StandIn.GuiTranscript, l => l.StartsWith("Box: ") && l.Contains("Committed revision 2"));
             Assert.Contains("moved the well", Svn(wc, "log -r HEAD"));
@@ -91,7 +87,6 @@ namespace Game.Tests
             Click("Lock & Edit");
             File.WriteAllText(Path.Combine(wc, "Level3.txt"), "v3");
             Click("Unlock & Revert");
-            StandIn.Step();
             Assert.Contains(StandIn.GuiTranscript, l => l.StartsWith("Box: Are you sure"));
             Click("Unlock & Revert");
             Assert.Equal("v2", File.ReadAllText(Path.Combine(wc, "Level3.txt")));
