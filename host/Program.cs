@@ -12,7 +12,7 @@ static class Program
 
 		// The object kept across levels, with the log hook that the debug overlays use and the metrics client.
 		LogManager log = LogManager.Instance;
-		new GameObject("PermanentObject", typeof(PermanentObject), typeof(ServiceManager), typeof(OnScreenLog), typeof(MetricsManagerScript));
+		GameObject permanent = new GameObject("PermanentObject", typeof(PermanentObject), typeof(ServiceManager), typeof(OnScreenLog), typeof(MetricsManagerScript));
 		DebugGUI.Create();
 
 		// The named objects that the game's components look up as they start.
@@ -21,6 +21,8 @@ static class Program
 		new GameObject("SpriteUpdater", typeof(SpriteUpdater));
 		new GameObject("BottomMenuGUI", typeof(BottomMenuGUI));
 		new GameObject("TutorialAnimation", typeof(TutorialAnimation));
+		LocalizationManager.Init();
+		permanent.SendMessage("OnConfigLoaded");
 
 		for (int i = 0; i < frames && !StandIn.QuitRequested; i++)
 			StandIn.Step();
