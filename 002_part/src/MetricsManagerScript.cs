@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// Metrics and remote-config client: makes the device id, exchanges keys with the metrics server,
 /// asks the client config (kept in PlayerPrefs for starts without the server), serves its coupons
-/// and hands its banners to the cross-market containers of the scene.
+/// and hands its banners to the cross-market containers of the scene and of each level loaded later.
 /// </summary>
 public class MetricsManagerScript : MonoBehaviour
 {
@@ -37,6 +37,7 @@ public class MetricsManagerScript : MonoBehaviour
 
     private MetricsGUID guid;
     private DataExchange dataEx;
+    private List<object> banners;
 
     public static Dictionary<string, int> GetCoupons()
     {
@@ -113,22 +114,34 @@ public class MetricsManagerScript : MonoBehaviour
         }
         Coupons.OnClientConfigReceived(cached);
 
-        if (config.TryGetValue("banners", out value) && value is List<object>)
+        banners = config.TryGetValue("banners", out value) ? value as List<object> : null;
+        HandBanners();
+    }
+
+    /// <summary>
+    /// A level loaded after the config gets the banners of the last config too.
+    /// </summary>
+    void OnLevelWasLoaded(int level)
+    {
+        HandBanners();
+    }
+
+    private void HandBanners()
+    {
+        if (banners == null) return;
+        foreach (CrossMarketContainer container in FindObjectsOfType(typeof(CrossMarketContainer)))
         {
-            foreach (CrossMarketContainer container in FindObjectsOfType(typeof(CrossMarketContainer)))
+            CrossMarketBannerScalerInterface scaler = container.GetComponent<CrossMarketBannerScalerInterface>();
+            float scale = scaler != null ? scaler.Scale : 1f;
+            foreach (Dictionary<string, object> desc in banners)
             {
-                CrossMarketBannerScalerInterface scaler = container.GetComponent<CrossMarketBannerScalerInterface>();
-                float scale = scaler != null ? scaler.Scale : 1f;
-                foreach (Dictionary<string, object> desc in (List<object>) value)
+                container.AddBanner(new Banner
                 {
-                    container.AddBanner(new Banner
-                    {
-                        id = (string) desc["id"],
-                        image = (string) desc["image"],
-                        width = Convert.ToInt32(desc["width"]),
-                        height = Convert.ToInt32(desc["height"])
-                    }, scale);
-                }
+                    id = (string) desc["id"],
+                    image = (string) desc["image"],
+                    width = Convert.ToInt32(desc["width"]),
+                    height = Convert.ToInt32(desc["height"])
+                }, scale);
             }
         }
     }

@@ -30,6 +30,17 @@ namespace Game.Tests
             LocalMetrics.Server.ClientConfig["banners"] = banners;
         }
 
+        /// <summary>The strip as a level holds it, with its art.</summary>
+        static GameObject Strip()
+        {
+            GameObject go = new GameObject("FenteRaChannel");
+            FenteRaChannelContainer strip = go.AddComponent<FenteRaChannelContainer>();
+            strip.left = Art(20, 40); strip.leftSide = Art(4, 1); strip.topLeftCorner = Art(4, 4);
+            strip.logo = Art(60, 20); strip.foldButton = Art(20, 20);
+            strip.selectedTV = Art(20, 20); strip.unselectedTV = Art(20, 20); strip.newTV = Art(20, 20);
+            return go;
+        }
+
         static void Click(Vector3 world)
         {
             Camera view = GameObject.Find("CrossMarketView").GetComponent<Camera>();
@@ -59,11 +70,7 @@ namespace Game.Tests
             StandIn.Reset();
             LocalMetrics.Clear();
             ServeBanners("b1", "b2");
-            GameObject go = new GameObject("FenteRaChannel");
-            FenteRaChannelContainer strip = go.AddComponent<FenteRaChannelContainer>();
-            strip.left = Art(20, 40); strip.leftSide = Art(4, 1); strip.topLeftCorner = Art(4, 4);
-            strip.logo = Art(60, 20); strip.foldButton = Art(20, 20);
-            strip.selectedTV = Art(20, 20); strip.unselectedTV = Art(20, 20); strip.newTV = Art(20, 20);
+            GameObject go = Strip();
             StandIn.Step(3);
             Assert.False(Shown("FoldOut"));                       // waits for banners
             Assert.Null(GameObject.Find("CrossMarketView"));       // its view stays off (Find skips it)
@@ -101,6 +108,23 @@ namespace Game.Tests
             Click(GameObject.Find("FoldOut").transform.position);
             Wait(0.4f);
             Assert.Equal(-384f + 50, go.transform.position.y);
+        }
+
+        [Fact]
+        public void ConfigFromTheBootScene_ReachesTheStripOfALevelLoadedLater()
+        {
+            StandIn.Reset();
+            LocalMetrics.Clear();
+            ServeBanners("b1", "b2");
+            new GameObject("PermanentObject", typeof(PermanentObject), typeof(MetricsManagerScript));
+            StandIn.Step(5);
+            StandIn.BuildLevel = level => Strip();
+            Application.LoadLevel("Menu");
+            StandIn.BuildLevel = null;
+            StandIn.Step(2);
+            Assert.NotNull(GameObject.Find("CrossMarketView"));    // on once both banners loaded
+            Assert.True(Shown("Banner b1"));
+            Assert.NotNull(GameObject.Find("Banner b2"));
         }
 
         [Fact]

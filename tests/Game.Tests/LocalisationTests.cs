@@ -96,13 +96,13 @@ namespace Game.Tests
         public void LocalizationIOS_AsksTheNativeBindingForTheLanguageCode()
         {
             StandIn.Reset();
-            Write("fr.lproj/Localizable.strings", "\"Resume\" = \"110||Reprendre\";\n");
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);   // the shipped data/fr.lproj
             ILocalization locale = new LocalizationIOS("French");
 
-            StringSizePair text = locale.TranslateText("Resume");
-            Assert.Equal("Reprendre", text.str);
-            Assert.Equal(110, text.fontSize);
-            Assert.Equal("Restart", locale.TranslateText("Restart").str);
+            StringSizePair text = locale.TranslateText("Main_Menu");
+            Assert.Equal("Menu principal", text.str);
+            Assert.Equal(90, text.fontSize);
+            Assert.Equal("NoSuchId", locale.TranslateText("NoSuchId").str);
         }
 
         [Fact]
