@@ -60,6 +60,7 @@ public class BottomMenuGUI : MonoBehaviour
 	void Start()
 	{
 		ScenarioManager.RegisterLock(OnScenarioEvent);
+		ShowButtons(mCurrentBuildingID != -1);
 	}
 
 	public void OnScenarioEvent(ScenarioManager.ScenarioUnlocked unlock)
@@ -73,12 +74,24 @@ public class BottomMenuGUI : MonoBehaviour
 	public void OpenMenu(int buildingID)
 	{
 		mCurrentBuildingID = buildingID;
+		ShowButtons(true);
 	}
 
 	public void CloseMenu()
 	{
 		mCurrentBuildingID = -1;
 		mTextPopup.ShowPopup(false);
+		ShowButtons(false);
+	}
+
+	/// <summary>
+	/// The menu's buttons are the objects under this one: they start only once a menu is open, so
+	/// that they find its building.
+	/// </summary>
+	private void ShowButtons(bool show)
+	{
+		foreach (Transform button in transform)
+			button.gameObject.SetActive(show);
 	}
 
 	/// <summary>

@@ -56,9 +56,24 @@ public class Building : MonoBehaviour
     int mUniqueID = -1;
 
     // Start, not Awake: a level's buildings register after BuildingManager is reset for that level.
+    // The temple gets its bank, and the rent icons on it learn their building.
     void Start()
     {
         mUniqueID = BuildingManager.Instance().Register(this);
+        if (mBuildingInfo is SmokerBuildingInfo)
+            BuildingFunctionnality.Add(new BankingFunctionnality());
+        foreach (BuildingIconClicked icon in GetComponentsInChildren<BuildingIconClicked>(true))
+            icon.SetBuilding(this);
+    }
+
+    /// <summary>
+    /// A click on the building selects it alone and opens its build menu.
+    /// </summary>
+    public void OnHitByRayCast(int nbHits)
+    {
+        BuildingManager.Instance().UnSelectAllBuildings();
+        mSelected = true;
+        GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>().OpenMenu(mUniqueID);
     }
 
     public int GetUniqueID()

@@ -26,6 +26,15 @@ namespace UnityEngine
         public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
         public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
 
+        /// <summary>This object's and its descendants', depth first; inactive ones only when asked.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        {
+            List<T> found = new List<T>();
+            if (includeInactive || gameObject.activeInHierarchy) found.AddRange(GetComponents<T>());
+            foreach (Transform child in transform) found.AddRange(child.GetComponentsInChildren<T>(includeInactive));
+            return found.ToArray();
+        }
+
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }

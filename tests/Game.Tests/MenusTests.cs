@@ -68,23 +68,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ScenarioLocksMenuButtonsAndPinsATooltipUntilRentIsClicked()
+		public void Level1ScenarioLocksTheMenuAndPinsATooltipOnceTheTempleRentIsCollected()
 		{
 			NewScene();
 			StandIn.SetScreen(960, 640);   // 3:2, where the iPhone offsets apply
-			string dir = Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "/Resources/Scenarios").FullName;
-			File.WriteAllText(dir + "/Level801.txt", "# rent tutorial\nlock 7\ntooltip 7 -1\nwait RentClicked\nhide\nunlock\n");
 			Make("PermanentObject", typeof(PermanentObject), typeof(ServiceManager));
-			Building hut = null;
+			Building temple = null;
 			StandIn.BuildLevel = scene =>
 			{
-				hut = Make<Building>("Hut", typeof(Building));
-				hut.BuildingFunctionnality.Add(new Building.BankingFunctionnality { mGold = 5 });
-				Make<BottomMenuGUI>("BottomMenuGUI", typeof(BottomMenuGUI)).OpenMenu(0);
+				Make("Camera", typeof(Camera), typeof(AutoAdjustingCamera));
+				var ground = Make("Ground", typeof(BoxCollider), typeof(Raycaster), typeof(UnselectBuilding));
+				ground.transform.position = new Vector3(480, -320, 1);
+				ground.GetComponent<BoxCollider>().size = new Vector3(960, 640, 1);
+				temple = Make<Building>("Temple", typeof(BoxCollider), typeof(Raycaster), typeof(Building));
+				temple.transform.position = new Vector3(300, -300, 0);
+				temple.GetComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+				temple.mBuildingInfo = new SmokerBuildingInfo();
+				var icon = Make("RentIcon", typeof(BoxCollider), typeof(Raycaster), typeof(BuildingIconClicked));
+				icon.transform.parent = temple.transform;
+				icon.transform.position = new Vector3(300, -220, 0);
+				icon.GetComponent<BoxCollider>().size = new Vector3(32, 32, 1);
+				var menu = Make("BottomMenuGUI", typeof(BottomMenuGUI));
 				Make("TutorialAnimation", typeof(TutorialAnimation));
-				foreach (int uid in new[] { 7, 8 })
+				foreach (int uid in new[] { 1, 2 })
 				{
 					var button = Make<Button>("Item" + uid, typeof(Button));
+					button.transform.parent = menu.transform;
 					button.UID = uid;
 					button.ScreenPosition = new Vector2(uid * 50, 500);
 					button.mHasTextPopup = true;
@@ -99,26 +108,41 @@ namespace Game.Tests
 				only3_2.SetActive(true);
 				Make("TopBar", typeof(iPhoneiPodDock));
 			};
-			LoadLevelHelper.LoadLevel(801);
+			LoadLevelHelper.LoadLevel(1);
 			StandIn.Step();
-
-			var item7 = GameObject.Find("Item7").GetComponent<Button>();
-			Assert.Equal(new Vector2(350, 520), item7.ScreenPosition);
-			Assert.True(item7.ButtonIsEnabled);
-			Assert.False(GameObject.Find("Item8").GetComponent<Button>().ButtonIsEnabled);
-			Assert.Contains(StandIn.GuiTranscript, l => l.StartsWith("Box: ") && l.Contains("tip.title7"));
-			Assert.Equal(335f, GameObject.Find("TutorialAnimation").transform.position.x);
+			var bottomMenu = GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>();
+			Assert.True(bottomMenu.IsMenuItemLocked(2));
+			Assert.False(bottomMenu.IsMenuItemLocked(1));
+			Assert.Null(GameObject.Find("Item1"));                  // the menu is closed
 			Assert.Null(GameObject.Find("Only4_3"));
 			Assert.Null(GameObject.Find("Only3_2").GetComponent<iOSPlatformSpecific>());
 			Assert.Equal(new Vector3(0, -32, 0), GameObject.Find("TopBar").transform.position);
 
-			var icon = Make<BuildingIconClicked>("RentIcon", typeof(BuildingIconClicked));
-			icon.SetBuilding(hut);
-			icon.SendMessage("OnHitByRayCast", 1);
-			StandIn.Step();
-			Assert.True(ContinueScript.ActionTrigerred);
+			Tap(300, 300);                                           // the temple opens its menu
+			Assert.True(temple.mSelected);
+			var item1 = GameObject.Find("Item1").GetComponent<Button>();
+			Assert.Same(temple.mBuildingInfo, item1.GetComponent<InGameButtonBase>().mBuildingInfo);
+			Assert.Equal(new Vector2(50, 520), item1.ScreenPosition);
+			Assert.True(item1.ButtonIsEnabled);
+			Assert.False(GameObject.Find("Item2").GetComponent<Button>().ButtonIsEnabled);
+
+			Building.BankingFunctionnality bank;
+			Building.BaseFunctionnality.GetThisFunctionnality(temple.BuildingFunctionnality, out bank);
+			int food = ResourceManager.Instance().Food;
+			bank.AddGoldToSmoker(30);
+			Tap(300, 220);                                           // the rent icon
+			Assert.Equal(food + 30, ResourceManager.Instance().Food);
+			Assert.Contains(StandIn.GuiTranscript, l => l.StartsWith("Box: ") && l.Contains("tip.title1"));
+			Assert.Equal(35f, GameObject.Find("TutorialAnimation").transform.position.x);
+
+			bank.AddGoldToSmoker(10);
+			Tap(300, 220);                                           // the next action
 			Assert.DoesNotContain(StandIn.GuiTranscript, l => l.Contains("tip.title"));
-			Assert.False(GameObject.Find("BottomMenuGUI").GetComponent<BottomMenuGUI>().IsMenuControlled());
+			Assert.False(bottomMenu.IsMenuControlled());
+
+			Tap(700, 300);                                           // empty ground closes the menu
+			Assert.False(temple.mSelected);
+			Assert.Null(GameObject.Find("Item1"));
 		}
 
 		[Fact]

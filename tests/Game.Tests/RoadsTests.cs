@@ -160,10 +160,13 @@ namespace Game.Tests
         {
             BottomMenuGUI menu = LoadLockedLevel();
             Clickable("Ground", new Vector3(512, -384, 0), new Vector3(1024, 768, 1), typeof(UnselectBuilding));
-            Building house = PlaceBuilding(new BuildingInfo());
-            house.mSelected = true;
-            menu.OpenMenu(house.GetUniqueID());
+            Building other = PlaceBuilding(new BuildingInfo());
+            other.mSelected = true;
+            Building house = Clickable("House", new Vector3(100, -100, 0), new Vector3(64, 64, 1), typeof(Building)).GetComponent<Building>();
+            StandIn.Step();
 
+            Click(100, 668);                           // the house and the ground: the house is selected
+            Assert.False(other.mSelected);
             Click(500, 400);
             Assert.True(house.mSelected);
             Assert.Equal(house.GetUniqueID(), menu.GetCurrentBuildingID());
@@ -179,11 +182,12 @@ namespace Game.Tests
         public void ClickOnRentIconDispatchesAPriest()
         {
             BottomMenuGUI menu = LoadLockedLevel();
-            Building temple = PlaceBuilding(new SmokerBuildingInfo());
-            var bank = new Building.BankingFunctionnality();
-            temple.BuildingFunctionnality.Add(bank);
-            Clickable("RentIcon", new Vector3(100, -100, 0), new Vector3(32, 32, 1), typeof(BuildingIconClicked))
-                .GetComponent<BuildingIconClicked>().SetBuilding(temple);
+            Building temple = new GameObject("Temple").AddComponent<Building>();
+            Clickable("RentIcon", new Vector3(100, -100, 0), new Vector3(32, 32, 1), typeof(BuildingIconClicked)).transform.parent = temple.transform;
+            temple.mBuildingInfo = new SmokerBuildingInfo();
+            StandIn.Step();
+            Building.BankingFunctionnality bank;
+            Assert.True(Building.BaseFunctionnality.GetThisFunctionnality(temple.BuildingFunctionnality, out bank));
             int food = ResourceManager.Instance().Food;
             ContinueScript.ActionTrigerred = false;
 
