@@ -29,9 +29,11 @@ namespace UnityEngine
         /// <summary>This object's and its descendants', depth first; inactive ones only when asked.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
         {
+            List<GameObject> tree = new List<GameObject>();
+            GameObject.AddTree(gameObject, tree);
             List<T> found = new List<T>();
-            if (includeInactive || gameObject.activeInHierarchy) found.AddRange(GetComponents<T>());
-            foreach (Transform child in transform) found.AddRange(child.GetComponentsInChildren<T>(includeInactive));
+            foreach (GameObject go in tree)
+                if (includeInactive || go.activeInHierarchy) found.AddRange(go.GetComponents<T>());
             return found.ToArray();
         }
 

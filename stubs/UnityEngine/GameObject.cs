@@ -139,7 +139,7 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        static void AddTree(GameObject go, List<GameObject> list)
+        internal static void AddTree(GameObject go, List<GameObject> list)
         {
             list.Add(go);
             foreach (Transform child in go.trans.children) AddTree(child.gameObject, list);
