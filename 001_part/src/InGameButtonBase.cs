@@ -89,8 +89,6 @@ public class InGameButtonBase : MonoBehaviour
 	//----------------------------------------------------------------------------
 	protected virtual void UpdateButtonState()
 	{
-		// Unlocked buttons are left as they are, so a button disabled while locked is not
-		// re-enabled here.
 		if(mScenario_locked) 
 		{
 		    mButtonObject.SetEnabled(false);
@@ -98,6 +96,7 @@ public class InGameButtonBase : MonoBehaviour
 		else 
 		{
 			//set to default
+			mButtonObject.SetEnabled(true);
 		}  							
 	}
 

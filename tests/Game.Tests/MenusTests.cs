@@ -139,6 +139,7 @@ namespace Game.Tests
 			Tap(300, 220);                                           // the next action
 			Assert.DoesNotContain(StandIn.GuiTranscript, l => l.Contains("tip.title"));
 			Assert.False(bottomMenu.IsMenuControlled());
+			Assert.True(GameObject.Find("Item2").GetComponent<Button>().ButtonIsEnabled);
 
 			Tap(700, 300);                                           // empty ground closes the menu
 			Assert.False(temple.mSelected);
