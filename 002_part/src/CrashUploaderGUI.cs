@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -91,11 +92,19 @@ public class CrashUploaderGUI : DebugGUI.Element
 
     public void UpdateGUI (bool inMenu)
     {
-        // This runs from UpdateGUI, so reporting needs the element's Update flag on.
+        // This runs from UpdateGUI, so reporting needs the element's Update flag on. The report
+        // goes at the end of the frame, where the screenshot can read the drawn frame.
         if(crashed && !reported)
         {
-            SendInfo();
+            reported = true;
+            ((DebugGUI)UnityEngine.Object.FindObjectsOfType(typeof(DebugGUI))[0]).StartCoroutine(SendInfoAtEndOfFrame());
         }
+    }
+
+    private IEnumerator SendInfoAtEndOfFrame()
+    {
+        yield return new WaitForEndOfFrame();
+        SendInfo();
     }
     
     private class AssetInfo

@@ -35,6 +35,8 @@ public class FPSGUI : DebugGUI.Element
 
     public void UpdateGUI(bool inMenu)
     {
+        // A paused game (time scale 0) has no frame time to measure.
+        if (Time.deltaTime == 0) return;
         timeleft -= Time.deltaTime;
         // Dividing timeScale by deltaTime gives frames per unscaled second for this frame.
         accum += Time.timeScale / Time.deltaTime;

@@ -272,10 +272,14 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 		}
 		
 		private class NotViewedSelectedFolded : State {
-		    public void OnSelect(FenteRaChannelTV self, CrossMarketBanner selectedBanner) {}
+		    public void OnSelect(FenteRaChannelTV self, CrossMarketBanner selectedBanner) {
+		        if (self.banner != selectedBanner) {
+		            self.ChangeState(new NotViewedUnselected());
+		        }
+		    }
 		    /// <summary>
 		    /// Only unfolding counts as viewing the current unseen banner; selecting another banner
-		    /// while folded leaves it in this state.
+		    /// while folded leaves it unseen and unselected.
 		    /// </summary>
 		    public void OnFold(FenteRaChannelTV self, bool folded) {
 				if (!folded) {
@@ -621,7 +625,7 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 			self.extraFoldoutCollider = CrossMarketInvisibleButton.Create("FoldOutExtra", self.FoldOut);
 
 			// build up layout
-			self.rightButton.transform.localScale = new Vector3(self.left.mainTexture.width, self.left.mainTexture.height, 0);
+			self.rightButton.transform.localScale = new Vector3(-self.left.mainTexture.width, self.left.mainTexture.height, 0);
 			self.leftButton.transform.parent = self.transform;
 			self.rightButton.transform.parent = self.transform;
 			self.foldout.transform.parent = self.transform;

@@ -23,7 +23,7 @@ internal class MetricsCrypto
 
     public void ExchangeKeys(Action callback, Action<string> errorCallback)
     {
-        RSACryptoServiceProvider rsaCrypto = new RSACryptoServiceProvider(384);
+        RSACryptoServiceProvider rsaCrypto = new RSACryptoServiceProvider(2048);
         Dictionary<string, string> data = new Dictionary<string, string>
         {
             {"crypto", 1.ToString()},
@@ -196,6 +196,8 @@ internal class MetricsCrypto
         writer.Write(finalBlock);
         writer.Flush();
         outStream.Flush();
+        transform.Dispose();
+        tdes.Clear();
 
         return outStream.ToArray();
     }
@@ -223,6 +225,8 @@ internal class MetricsCrypto
         writer.Write(finalBlock);
         writer.Flush();
         outStream.Flush();
+        transform.Dispose();
+        tdes.Clear();
 
         return outStream.ToArray();
     }

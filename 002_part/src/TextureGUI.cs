@@ -53,7 +53,7 @@ public class TextureGUI : DebugGUI.Element
                 continue;
             }
 
-            foreach (Material material in renderer.materials)
+            foreach (Material material in renderer.sharedMaterials)
             {
                 // Only the _MainTex slot is counted. Other texture properties are ignored.
                 if (!material.HasProperty("_MainTex"))
@@ -178,7 +178,7 @@ public class TextureGUI : DebugGUI.Element
                 continue;
             }
 
-            foreach (Material material in renderer.materials)
+            foreach (Material material in renderer.sharedMaterials)
             {
                 if (!material.HasProperty("_MainTex"))
                 {

@@ -39,6 +39,8 @@ public class MetricsServer : IDisposable
 	/// <summary>The coupons of the client config: none unless a test sets one.</summary>
 	public readonly Dictionary<string, int> Coupons = new Dictionary<string, int>();
 	public readonly List<Query> Queries = new List<Query>();
+	/// <summary>The size in bits of the public key of the client's last key exchange.</summary>
+	public int ClientKeyBits;
 
 	public readonly int Port;
 	private readonly HttpListener listener = new HttpListener();
@@ -178,6 +180,7 @@ public class MetricsServer : IDisposable
 		Array.Copy(key, 1, session.ClientExponent, 0, key[0]);
 		session.ClientModulus = new byte[key.Length - 1 - key[0]];
 		Array.Copy(key, 1 + key[0], session.ClientModulus, 0, session.ClientModulus.Length);
+		ClientKeyBits = session.ClientModulus.Length * 8;
 
 		TripleDES tdes = TripleDES.Create();
 		session.ServerIV = tdes.IV;

@@ -25,6 +25,8 @@ namespace UnityEngine
         public static int FrameCount { get { return Time.frameCount; } }
 
         internal static bool InFrame { get; private set; }
+        /// <summary>From OnGUI to the end of the frame, when the frame is drawn and can be read.</summary>
+        internal static bool Drawing { get; private set; }
         static GameObject mouseDownTarget;
 
         public static void PressMouse(int button) { Input.held[button] = true; Input.down[button] = true; }
@@ -79,10 +81,12 @@ namespace UnityEngine
                     Coroutine.StepAll();
                     Each(behaviours, "LateUpdate");
                     CameraMessages();
+                    Drawing = true;
                     BeginGuiFrame();
                     try { Each(Behaviours(), "OnGUI"); }
                     finally { EndGuiFrame(); }
                     Coroutine.EndOfFrame();
+                    Drawing = false;
                     Object.DestroyPending();
                     Application.DoPendingLoad();
                     Object.DestroyPending();
@@ -91,6 +95,7 @@ namespace UnityEngine
                 {
                     Input.EndFrame();
                     InFrame = false;
+                    Drawing = false;
                 }
             }
         }

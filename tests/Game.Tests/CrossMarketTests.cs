@@ -101,7 +101,9 @@ namespace Game.Tests
 
             Click(GameObject.Find("LeftButton").transform.position);
             Assert.True(Shown("Banner b1"));
-            Click(GameObject.Find("RightButton").transform.position);
+            Transform right = GameObject.Find("RightButton").transform;
+            Assert.True(right.localScale.x < 0 && right.collider.bounds.center.x < right.position.x);   // mirrored, hit area toward the banner
+            Click(right.position);
             Assert.True(Shown("Banner b2"));
             Assert.Equal(new[] { "b1", "b2", "b1", "b2" }, Views());
 

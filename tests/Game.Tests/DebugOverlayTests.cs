@@ -52,7 +52,7 @@ namespace Game.Tests
         {
             Boot();
             GameObject quad = new GameObject("Quad", typeof(MeshRenderer));
-            quad.renderer.material.mainTexture = new Texture2D(64, 32, TextureFormat.RGBA32, false);
+            Material shared = quad.renderer.sharedMaterial = new Material { mainTexture = new Texture2D(64, 32, TextureFormat.RGBA32, false) };
             Frame();
             StandIn.QueueClick("'TT");
             StandIn.QueueClick("Update");
@@ -69,6 +69,7 @@ namespace Game.Tests
             Assert.Contains(frame, l => l.StartsWith("Box: ") && l.Contains("8192"));
             Assert.Contains(frame, l => l.StartsWith("Box: Total: "));
             Assert.DoesNotContain("Button: Reset", frame);
+            Assert.Same(shared, quad.renderer.sharedMaterial);     // read, not copied
 
             StandIn.QueueClick("Clear");
             Frame();

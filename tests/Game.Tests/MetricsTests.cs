@@ -57,6 +57,7 @@ namespace Game.Tests
             Assert.True(query.Encrypted);
             Assert.Equal("client_config", query.Fields["action"]);
             Assert.Equal(7, MetricsManagerScript.GetCoupons()["TEST_COUPON"]);
+            Assert.True(LocalMetrics.Server.ClientKeyBits >= 2048);
         }
 
         [Fact]
