@@ -33,6 +33,7 @@ public class BuildingAnimation : MonoBehaviour
 		if( mAnimSprite != null )
 		{
 			mAnimSprite.FreeSprite();
+			mAnimSprite = null;
 		}
 		
 		if( mAnimInfo.AnimLoop )

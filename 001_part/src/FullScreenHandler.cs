@@ -37,11 +37,13 @@ public class FullScreenHandler : MonoBehaviour {
     }
 	
 	public void Start() {
-		lastFullscreen = SaveGameGlobals.Instance.Fullscreen;
-		// The saved choice is applied first, and the strategy below is picked from
-		// Screen.fullScreen after that assignment.
+		// The screen's present mode, so Update sees the saved choice as a change once it takes
+		// effect at the end of the frame, not the stale mode as a toggle.
+		lastFullscreen = Screen.fullScreen;
+		// The saved choice is applied first, and the strategy below is picked from it too: the
+		// Screen.fullScreen assignment only takes effect at the end of the frame.
 		Screen.fullScreen = SaveGameGlobals.Instance.Fullscreen;
-		SetFullscreenStrategy(Screen.fullScreen ? ConfigSwitcher.FullScreenStrategyType.EXCLUSIVE_FULL_SCREEN : ConfigSwitcher.FullScreenStrategyType.WINDOWED);
+		SetFullscreenStrategy(SaveGameGlobals.Instance.Fullscreen ? ConfigSwitcher.FullScreenStrategyType.EXCLUSIVE_FULL_SCREEN : ConfigSwitcher.FullScreenStrategyType.WINDOWED);
 	}
 	
 	//The 4 different strategies

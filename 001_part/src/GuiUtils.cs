@@ -14,8 +14,8 @@ public static class GuiUtils
 		GUILayout.Label(key + ": ");
 		string text = GUILayout.TextField(val.ToString());
 		// StringUtils.ClearNonIntegerInString keeps only the digits before parsing, so typed
-		// letters and dots are dropped rather than kept in the field.
-		val = Int32.Parse(StringUtils.ClearNonIntegerInString(text));
+		// letters and dots are dropped rather than kept in the field; an empty field gives 0.
+		Int32.TryParse(StringUtils.ClearNonIntegerInString(text), out val);
 		GUILayout.EndHorizontal();
 		return val;
 	}
@@ -25,7 +25,7 @@ public static class GuiUtils
 		GUILayout.BeginHorizontal();
 		GUILayout.Label(key + ": ");
 		string text = GUILayout.TextField(val.ToString());
-		val = Single.Parse(StringUtils.ClearNonNumericInString(text));
+		Single.TryParse(StringUtils.ClearNonNumericInString(text), out val);
 		GUILayout.EndHorizontal();
 		return val;
 	}
@@ -36,7 +36,7 @@ public static class GuiUtils
 		GUILayout.BeginHorizontal();
 		GUILayout.Label(labelname + ": ");
 		string text = GUILayout.TextField(val.ToString());
-		val = Int32.Parse(StringUtils.ClearNonIntegerInString(text));
+		Int32.TryParse(StringUtils.ClearNonIntegerInString(text), out val);
 		GUILayout.EndHorizontal();
 		return val;
 	}

@@ -46,9 +46,14 @@ public class InGameButtonBase : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Registration happens only in Start, so re-enabling the object does not register the handler
-	/// again.
+	/// Start registers the handler the first time; a later enable registers it again after
+	/// OnDisable removed it.
 	/// </summary>
+	void OnEnable()
+	{
+		if (mButtonObject != null) ScenarioManager.RegisterCommand(OnScenarioCommand);
+	}
+
 	void OnDisable()
     {
         //unregister Scenario command

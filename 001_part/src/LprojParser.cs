@@ -36,7 +36,7 @@ public class LprojParser
 			Regex rx = new Regex(@"\n;");
 			string[] tempString = rx.Split(fileContent);
 			foreach (string inBrackets in tempString) {
-				string[] items = inBrackets.TrimStart(new char[]{';'}).Split('|');
+				string[] items = inBrackets.TrimStart(new char[]{';'}).Split('\n')[0].TrimEnd('\r').Split('|');
 				// get 2nd line
 				System.IO.StringReader sr1 = new System.IO.StringReader (inBrackets);
 				sr1.ReadLine ();

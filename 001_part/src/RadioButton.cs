@@ -230,7 +230,7 @@ public class RadioButton : MonoBehaviour
 		if (obj as RadioButton != this)
 		{
 			Pushed = false;
-			mNormalButtonSprite.hidden = false;
+			mNormalButtonSprite.hidden = !ButtonIsVisible;
 			mDownButtonSprite.hidden = true;
 			
 			mHoldTimer.stopTime();

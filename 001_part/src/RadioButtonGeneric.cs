@@ -59,6 +59,7 @@ public class RadioButtonGeneric : MonoBehaviour {
             // Release ends the hold; a click fires only if the pointer is still over the button.
             if(Input.GetMouseButtonUp(0))
             {
+                mHoldTimer.stopTime();
                 SendMessage("OnButtonQuit", SendMessageOptions.DontRequireReceiver);
                 if (InputIsOverButton())
                 {
@@ -128,14 +129,14 @@ public class RadioButtonGeneric : MonoBehaviour {
         newPos.y = -newPos.y;
 
         // Accepts positions within one localScale of the centre on each axis, e.g. centre x 2,
-        // scale 1 gives 1 to 3.
+        // scale 1 gives 1 to 3; the centre's world y is flipped like the pointer's.
         if (newPos.x >= gameObject.transform.position.x - gameObject.transform.localScale.x)
         {
             if (newPos.x <= gameObject.transform.position.x + gameObject.transform.localScale.x)
             {
-                if (newPos.y >= gameObject.transform.position.y - gameObject.transform.localScale.y)
+                if (newPos.y >= -gameObject.transform.position.y - gameObject.transform.localScale.y)
                 {
-                    if (newPos.y <= gameObject.transform.position.y + gameObject.transform.localScale.y)
+                    if (newPos.y <= -gameObject.transform.position.y + gameObject.transform.localScale.y)
                     {
                         return true;
                     }

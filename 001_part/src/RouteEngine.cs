@@ -279,7 +279,7 @@ public class RouteEngine
                 var Ay = con.A.GridPosY;
                 var Bx = con.B.GridPosX;
                 var By = con.B.GridPosY;
-                if ((radX == Ax && radX == Bx) || (radX2 == Ax && radX == Bx))
+                if ((radX == Ax && radX == Bx) || (radX2 == Ax && radX2 == Bx))
                 {
                     if ((Ay <= radY && radY <= By) || (By <= radY && radY <= Ay))
                         intersections.Add(con);
@@ -303,6 +303,9 @@ public class RouteEngine
                 Debug.LogError(intstr);
             }
 
+            // A road found on the mirrored column gets the new node on that column.
+            if (intersections[0].A.GridPosX == radX2 && intersections[0].B.GridPosX == radX2)
+                radX = radX2;
             var p = new Location(b.GetUniqueID().ToString(), Grid.ToScreenSpace(new Vector2(radX, radY)));
             Add(p);
 

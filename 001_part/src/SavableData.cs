@@ -87,7 +87,7 @@ public abstract class SavableData
                         {
                             // String elements are Base64-encoded so a '|' inside them cannot break
                             // the joined entry.
-                            elementString = System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(element.ToString()));
+                            elementString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(element.ToString()));
                         }
 
                         sb.Append("|" + elementString);
@@ -103,7 +103,7 @@ public abstract class SavableData
                     string fiValueString = System.Convert.ToString(fiValue, System.Globalization.CultureInfo.InvariantCulture);
                     if (fiValue is string)
                     {
-                        fiValueString = System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(fiValue.ToString()));
+                        fiValueString = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(fiValue.ToString()));
                     }
 
                     mPreferences.SetString(fi.Name, fiValueString);
@@ -152,7 +152,7 @@ public abstract class SavableData
                         // and converted, so the list must be non-empty.
                         if (fiList[0] is string)
                         {
-                            valueString = System.Text.Encoding.ASCII.GetString(System.Convert.FromBase64String(value));
+                            valueString = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(value));
                         }
                         object convertedValue = TypeConverter.ConvertType(valueString, fiList[0].GetType());
                         fiList[i] = convertedValue;
@@ -177,7 +177,7 @@ public abstract class SavableData
                     if (fi.FieldType == typeof(string))
                     {
                         // Decodes the untrimmed text, matching how Base64 was written.
-                        value = System.Text.Encoding.ASCII.GetString(System.Convert.FromBase64String(split[0]));
+                        value = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(split[0]));
                     }
                     else if (fi.FieldType.IsArray)
                     {

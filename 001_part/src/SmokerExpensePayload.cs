@@ -26,7 +26,10 @@ public class SmokerExpensePayload : ExpensePayload
     public static SmokerExpensePayload Deserialize(string s)
     {
         string[] dividedString = s.Split('|');
-        SmokerExpensePayload ep = new SmokerExpensePayload(BuildingManager.Instance().GetBuildingByID(int.Parse(dividedString[5])), int.Parse(dividedString[1]), int.Parse(dividedString[2]));
+        // Built without its temple so that loading does not charge the temple a second time; the
+        // saved flags are restored below.
+        SmokerExpensePayload ep = new SmokerExpensePayload(null, int.Parse(dividedString[1]), int.Parse(dividedString[2]));
+        ep.temple = BuildingManager.Instance().GetBuildingByID(int.Parse(dividedString[5]));
         ep.SetReserved((bool)TypeConverter.ConvertType(dividedString[3], typeof(bool)));
         ep.IsDelivered = (bool)TypeConverter.ConvertType(dividedString[4], typeof(bool));
         return ep;

@@ -364,9 +364,8 @@ public class Spriteoid
     /// </summary>
     public Spriteoid Clone()
     {
-        // UnscaledOffset, UnscaledOriginalLogicalSize and ReferencePoint are not copied, so they
-        // stay zero in the clone. Calling AdjustForManager on a clone therefore divides zero by
-        // zero.
+        // UnscaledOffset, UnscaledOriginalLogicalSize and ReferencePoint are copied too, so
+        // AdjustForManager works on a clone as on the original.
         return new Spriteoid()
         {
             index = this.index,
@@ -385,6 +384,9 @@ public class Spriteoid
             OriginalSize = this.OriginalSize,
             OriginalLogicalSize = this.OriginalLogicalSize,
             referenceOffset = this.referenceOffset,
+            UnscaledOriginalLogicalSize = this.UnscaledOriginalLogicalSize,
+            UnscaledOffset = this.UnscaledOffset,
+            ReferencePoint = this.ReferencePoint,
         };
     }
 

@@ -22,20 +22,19 @@ public class StartingResourcesState : LevelDesigner.ILevelDesignerState
 
 	public void Update(LevelDesigner ld)
 	{
-		// Runs every frame, so each keystroke is written straight back; Convert.ToInt32 on a null
-		// entry gives 0, and the digits-only filter keeps the string parseable unless it is too
-		// long for an int.
-		ld.mGold    = System.Convert.ToInt32(mResTable["Gold"]);
-		ld.mStones  = System.Convert.ToInt32(mResTable["Stones"]);
-		ld.mJoy     = System.Convert.ToInt32(mResTable["Joy"]);
-		ld.mBuilders= System.Convert.ToInt32(mResTable["Builders"]);
-		ld.mPriests = System.Convert.ToInt32(mResTable["Priests"]);
-        ld.mTime    = System.Convert.ToInt32(mResTable["LevelTimeInSecond"]);
-        ld.mTimerSoundThreshold    = System.Convert.ToInt32(mResTable["TimerSoundThreshold"]);
-        ld.mFoodEgg     = System.Convert.ToInt32(mResTable["FoodEgg"]);
-		ld.mRockEgg     = System.Convert.ToInt32(mResTable["RockEgg"]);
-		ld.mFastUnkownEgg   = System.Convert.ToInt32(mResTable["FastUnknownEgg"]);
-		ld.mSlowUnknownEgg  = System.Convert.ToInt32(mResTable["SlowUnknownEgg"]);
+		// Runs every frame, so each keystroke is written straight back; an empty field, or one too
+		// long for an int, gives 0.
+		int.TryParse(mResTable["Gold"] as string, out ld.mGold);
+		int.TryParse(mResTable["Stones"] as string, out ld.mStones);
+		int.TryParse(mResTable["Joy"] as string, out ld.mJoy);
+		int.TryParse(mResTable["Builders"] as string, out ld.mBuilders);
+		int.TryParse(mResTable["Priests"] as string, out ld.mPriests);
+        int.TryParse(mResTable["LevelTimeInSecond"] as string, out ld.mTime);
+        int.TryParse(mResTable["TimerSoundThreshold"] as string, out ld.mTimerSoundThreshold);
+        int.TryParse(mResTable["FoodEgg"] as string, out ld.mFoodEgg);
+		int.TryParse(mResTable["RockEgg"] as string, out ld.mRockEgg);
+		int.TryParse(mResTable["FastUnknownEgg"] as string, out ld.mFastUnkownEgg);
+		int.TryParse(mResTable["SlowUnknownEgg"] as string, out ld.mSlowUnknownEgg);
 	}
 
 	//-------------------------------------------------------------------------------

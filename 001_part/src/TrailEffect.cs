@@ -60,6 +60,7 @@ public class TrailEffect
         }
 
         spline.SplineRoot = sb.Create();
+        mSpline = spline.SplineRoot;
     }
 
     public void OnSplineStart(GameObject target)
@@ -80,7 +81,7 @@ public class TrailEffect
         ParticleEmitter particleEffect = target.GetComponent<ParticleEmitter>();
         // Cannot use remove particles, because it will remove all particles in the scene
         particleEffect.emit = false;
-        // mSpline is never assigned in this class, so this receives null.
+        // The spline's nodes go; the dust object is left to let its last particles fade.
         Object.Destroy(mSpline);
     }
 }

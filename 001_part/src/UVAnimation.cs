@@ -61,7 +61,7 @@ public class UVAnimation
 	{				
         // At either end, a forward step with loopReverse turns back and steps once. Any other end
         // case hands out the last frame, returns false and leaves curFrame as it was.
-        if (curFrame + stepDir > frames.Count || curFrame + stepDir < 0) {
+        if (curFrame + stepDir > frames.Count || curFrame + stepDir < -1) {
             if (stepDir > 0 && loopReverse) {
                 stepDir = -1;
                 curFrame += stepDir;

@@ -19,7 +19,10 @@ namespace UnityEngine
 
         public static int width { get; private set; } = 1024;
         public static int height { get; private set; } = 768;
-        public static bool fullScreen { get; set; }
+        static bool mFullScreen;
+        static bool? mPendingFullScreen;
+        /// <summary>A change takes effect at the end of the frame.</summary>
+        public static bool fullScreen { get { return mFullScreen; } set { mPendingFullScreen = value; } }
 
         /// <summary>The screen's mode when full screen, else the desktop's (the largest mode).</summary>
         public static Resolution currentResolution
@@ -36,6 +39,12 @@ namespace UnityEngine
         }
 
         internal static void Set(int w, int h) { width = w; height = h; }
+
+        internal static void EndFrame()
+        {
+            if (mPendingFullScreen.HasValue) mFullScreen = mPendingFullScreen.Value;
+            mPendingFullScreen = null;
+        }
 
         static Resolution Mode(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
     }

@@ -87,6 +87,7 @@ namespace UnityEngine
                     finally { EndGuiFrame(); }
                     Coroutine.EndOfFrame();
                     Drawing = false;
+                    Screen.EndFrame();
                     Object.DestroyPending();
                     Application.DoPendingLoad();
                     Object.DestroyPending();
@@ -153,6 +154,7 @@ namespace UnityEngine
             Input.Reset();
             Screen.Set(1024, 768);
             Screen.fullScreen = false;
+            Screen.EndFrame();
             MousePosition = new Vector3(0, 0, 0);
             mouseDownTarget = null;
             Levels.Clear();

@@ -272,12 +272,18 @@ namespace Game.Tests
             StandIn.QueueText("Gold: ", "7.5");
             StandIn.Step(2);
             Assert.Equal(75, ld.mGold);
+            StandIn.QueueText("Gold: ", "");
+            StandIn.Step(2);
+            Assert.Equal(0, ld.mGold);
 
             Click("Waypoints & Roads");
             Click("New");
             StandIn.QueueText("X: ", "1.2");
             StandIn.Step();
             Assert.Equal(12, ((WPAndRoadState.EditLocation)ld.mWaypointsList[0]).GridPosX);
+            StandIn.QueueText("X: ", "");
+            StandIn.Step();
+            Assert.Equal(0, ((WPAndRoadState.EditLocation)ld.mWaypointsList[0]).GridPosX);
         }
     }
 }

@@ -46,6 +46,7 @@ namespace Game.Tests
             Assert.False(game.ContainsKey("Tap"));       // iOS only, and this is a PC
             Assert.Equal("Click to play", game["Click"].str);
             Assert.Equal(90, game["Click"].fontSize);
+            Assert.Equal("MAIN MENU", LprojParser.ParseLORVOZAFormatWithFile(";Menu|100|U\nMain menu\n")["Menu"].str);   // flags end with the line
 
             Write("en.lproj/Localizable.strings",
                 "\"Title\" = \"80|U|say \\\"hi\\\" now\";\n\"Tap\" = \"100|IOS|Tap\";\nnot an entry\n\"Both\" = \"100|IOS PC|a|b\";\n");

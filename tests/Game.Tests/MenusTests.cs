@@ -13,6 +13,7 @@ namespace Game.Tests
 		void OnButtonSelected() { Lines.Add(name + " selected"); }
 		void OnButtonUnselected() { Lines.Add(name + " unselected"); }
 		void OnButtonClicked() { Lines.Add(name + " clicked"); }
+		void OnButtonInfo() { Lines.Add(name + " info"); }
 		void OnUnselect() { Lines.Add(name + " unselect"); }
 	}
 
@@ -59,12 +60,17 @@ namespace Game.Tests
 			StandIn.Step();
 
 			Tap(200, 200);
+			StandIn.Step(40);                    // released: no hold info follows
 			Tap(664, 200);
-			Assert.Equal("A selected,B unselected,A unselected,B clicked", string.Join(",", MessageLog.Lines));
+			Assert.Equal("A selected,B unselected,A clicked,A unselected,B clicked", string.Join(",", MessageLog.Lines));
 
 			MessageLog.Lines.Clear();
 			Tap(800, 600);
 			Assert.Equal("A unselected,B unselected,Group unselect", string.Join(",", MessageLog.Lines.Distinct()));
+
+			b.SetVisible(false);
+			Tap(200, 200);                       // a hidden button stays hidden when a sibling is picked
+			Assert.True(b.NormalButtonSprite.hidden);
 		}
 
 		[Fact]
@@ -125,6 +131,8 @@ namespace Game.Tests
 			Assert.Equal(new Vector2(50, 520), item1.ScreenPosition);
 			Assert.True(item1.ButtonIsEnabled);
 			Assert.False(GameObject.Find("Item2").GetComponent<Button>().ButtonIsEnabled);
+			bottomMenu.CloseMenu();                                  // closed and opened again, its buttons still hear the scenario
+			Tap(300, 300);
 
 			Building.BankingFunctionnality bank;
 			Building.BaseFunctionnality.GetThisFunctionnality(temple.BuildingFunctionnality, out bank);
@@ -209,11 +217,16 @@ namespace Game.Tests
 			Assert.Equal(1024, Screen.width);
 
 			Screen.fullScreen = true;
-			StandIn.Step();
+			StandIn.Step(2);                     // applied at the end of the first frame
 			Assert.True(SaveGameGlobals.Instance.Fullscreen);
 			Assert.Equal(1920, Screen.width);
 			Assert.Equal(1.40625f, FullScreenHandler.GuiMatrix.m00, 4);
 			Assert.Equal(240f, FullScreenHandler.GuiMatrix.m03, 3);
+
+			NewScene();                          // a windowed start keeps the saved full screen choice
+			Make("FullScreen", typeof(FullScreenHandler));
+			StandIn.Step(2);
+			Assert.True(Screen.fullScreen && SaveGameGlobals.Instance.Fullscreen);
 		}
 
 		[Fact]

@@ -104,6 +104,10 @@ namespace Game.Tests
             Assert.Same(b, RouteEngine.FindClosestNodeOnRoad(new RouteEngine.Location("p", Grid.ToScreenSpace(new Vector2(14, 30)))));
             Assert.Same(lone, RouteEngine.FindClosestNode(Grid.ToScreenSpace(new Vector2(3, 31)), RouteEngine.Direction.Any));
             Assert.Same(split, RouteEngine.FindClosestAvailableNode(lone.Position, a, 50));
+
+            Road(Node("top", 3, 40), Node("bottom", 3, 50), 10);   // a road on the other side of a house facing right
+            var side = RouteEngine.FindAndAddIntersection(new RouteEngine.Location("House_" + house.GetUniqueID(), Grid.ToScreenSpace(new Vector2(5, 45))), RouteEngine.Direction.Right, house);
+            Assert.Equal(new[] { 3, 45 }, new[] { side.GridPosX, side.GridPosY });
         }
 
         [Fact]

@@ -59,10 +59,10 @@ namespace Game.Tests
 			Assert.Equal("012", Run(uv));
 			uv.Reset();
 			uv.PlayInReverse();
-			Assert.Equal("21", Run(uv));
+			Assert.Equal("210", Run(uv));
 			uv.Reset();
 			uv.loopReverse = true;
-			Assert.Equal("012221", Run(uv));
+			Assert.Equal("0122210", Run(uv));
 		}
 
 		[Fact]
@@ -130,6 +130,14 @@ namespace Game.Tests
 					counts += c;
 			}
 			Assert.StartsWith("-A-A", counts);
+
+			anim.ResetAnimation();
+			anim.SetAnimationInfo(new BuildingInfo { AnimLoop = true }, hut);
+			anim.SetAnimationInfo(new BuildingInfo(), hut);       // no animation now: the loop's sprite goes for good
+			Sprite well = SpriteSet.InstanciateSprite("building_hut");   // takes the freed sprite's place
+			well.SetPosition(new Vector2(0, 0));
+			StandIn.Step();
+			Assert.Equal(0f, game.vertices[4].x);                  // the well stays where it was put
 		}
 
 		[Fact]
@@ -237,6 +245,7 @@ namespace Game.Tests
 			var spline = (SplineController)UnityEngine.Object.FindObjectsOfType(typeof(SplineController))[0];
 			ParticleEmitter dust = spline.GetComponent<ParticleEmitter>();
 			dust.emit = false;
+			GameObject path = spline.SplineRoot;
 
 			StandIn.Step(30);
 			Assert.True(dust.emit);
@@ -247,6 +256,7 @@ namespace Game.Tests
 			Assert.True(ended);
 			Assert.False(dust.emit);
 			Near(new Vector3(300, -110, -5), spline.transform.position);
+			Assert.True(path == null);                 // the spline's nodes go with its end
 		}
 
 		[Fact]
