@@ -269,6 +269,7 @@ public class Grid {
         foreach (GameObject g in rendererList) {
             UnityEngine.Object.Destroy(g);
         }
+        rendererList.Clear();
     }
     public void ToggleGrid() {
         DisplayGrid = !DisplayGrid;

@@ -151,7 +151,7 @@ public static class LocalizationManager
 
 	public static GameObject CreateEmptyTextMesh(string fontName, float fontScale){
 		GameObject pf_text=AssetLoader.Load<GameObject>("GUI/" + fontName);
-		GameObject textmesh = GameObject.Instantiate(pf_text)as GameObject;
+		GameObject textmesh = pf_text != null ? GameObject.Instantiate(pf_text)as GameObject : null;
         if (textmesh != null)
         {
 			TextMesh tm = textmesh.GetComponent<TextMesh>();

@@ -166,10 +166,11 @@ public class LprojParser
 						
 						splittedLine[0]=splittedLine[0].Trim().Trim(new char[]{'"'});
 						// Unescapes \" inside the value before the surrounding quotes and ';' are
-						// trimmed.
+						// trimmed; only one quote goes at each end, so a text may end with an
+						// escaped one.
 						splittedLine[1]=splittedLine[1].Replace("\\\"", "\"");
 						splittedLine[1]=splittedLine[1].Trim().TrimEnd(new char[]{';'});
-						splittedLine[1]=splittedLine[1].Trim(new char[]{'"'});
+						splittedLine[1]=Regex.Replace(splittedLine[1], "^\"|\"$", string.Empty);
 						
 						
 						

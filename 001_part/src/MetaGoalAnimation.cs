@@ -130,7 +130,7 @@ public class MetaGoalAnimation : MonoBehaviour
     public void SetBeetleAlpha(float percent)
     {
         // Only alpha varies here. Color components run from 0 to 1.
-        this.mSprite.SetColor(new Color(0f, 0f, 0f, percent));
+        this.mSprite.SetColor(new Color(1f, 1f, 1f, percent));
     }
 
     public void HideSprite()

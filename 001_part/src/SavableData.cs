@@ -135,6 +135,10 @@ public abstract class SavableData
 
             string[] split = mPreferences.GetString(fi.Name).Split(new char[] { '|' }, 2);
 
+            // An empty list is stored as its count alone, with nothing to load.
+            if (split.Length == 1 && fi.FieldType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(fi.FieldType))
+                continue;
+
             // array type
             if (split.Length > 1)
             {

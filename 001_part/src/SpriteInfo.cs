@@ -416,8 +416,8 @@ public class Spriteoid
 		corner = manager.PixelCoordToUVCoord(pixelUV);
 
 		size = OriginalSize = manager.PixelSpaceToUVSpace(spriteSize);
-		// Uses the unscaled ReferencePoint against the scaled logical size. With a Scale of 1 and
-		// no REFERENCEPOINTX, ReferencePoint equals the logical size, so this offset is zero.
-		referenceOffset = (scaledLogicalSize - ReferencePoint) * 0.5f;
+		// The ReferencePoint is scaled like the logical size. Without REFERENCEPOINTX it equals
+		// the logical size, so this offset is zero.
+		referenceOffset = (scaledLogicalSize - ReferencePoint * manager.Infos.Scale) * 0.5f;
 	}
 }

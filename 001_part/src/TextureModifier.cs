@@ -41,7 +41,7 @@ public class TextureModifier
 					// Only cells whose row plus column is even are repainted; the rest keep their
 					// original colour.
 					if( ( ( w + h ) & 1 ) != 0 )						
-						continue;
+						break;
 
 					pixels[i].r = pixels[i].g = pixels[i].b = ( ( w ) & 1 ) == 0 ? 1 : 0;						
 					

@@ -212,6 +212,7 @@ public class WPAndRoadState : LevelDesigner.ILevelDesignerState
 		{
 			Object.Destroy(go);
 		}
+		ld.mRoadMarkersList.Clear();
 
 		mSelectedWaypoint = null;
 		mWaypointItemList.Clear();
