@@ -120,7 +120,8 @@ public abstract class SavableData
     }
 
     /// <summary>
-    /// A key holding '|' is read as a list, anything else as a single value.
+    /// A key holding '|' is read as a list, a list's count alone as an empty list, anything else as
+    /// a single value.
     /// </summary>
     private void Parse()
     {
