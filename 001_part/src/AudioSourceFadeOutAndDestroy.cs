@@ -39,12 +39,12 @@ public class AudioSourceFadeOutAndDestroy : MonoBehaviour
 		// Sources are collected first because removing from the dictionary while enumerating it
 		// throws.
 		IList<AudioSource> toDestroy = new List<AudioSource>();
-		foreach(KeyValuePair<AudioSource,float> src in fade)
+		foreach(KeyValuePair<AudioSource,float> pair in fade)
 		{
 			// Per-second rate times elapsed seconds from the timer.
-			src.Key.volume -= elapsed * src.Value;
-			if (src.Key.volume <= float.Epsilon)
-				toDestroy.Add(src.Key);
+			pair.Key.volume -= elapsed * pair.Value;
+			if (pair.Key.volume <= float.Epsilon)
+				toDestroy.Add(pair.Key);
 		}
 		foreach(AudioSource src in toDestroy)
 		{

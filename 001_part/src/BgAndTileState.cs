@@ -165,8 +165,8 @@ public class BgAndTileState : IDisposable, LevelDesigner.ILevelDesignerState
 			mList.Clear();
 			// read text
 			TextAsset ta = AssetLoader.Load<TextAsset>( "Configs/BG" + mName + "List" );
-			MemoryStream msIcon = new MemoryStream(StrToByteArray(ta.text));
-			using (StreamReader sr = new StreamReader( msIcon ))
+			MemoryStream stream = new MemoryStream(StrToByteArray(ta.text));
+			using (StreamReader sr = new StreamReader( stream ))
 			{
 				string line;
 				while ( (line = sr.ReadLine()) != null)

@@ -7,20 +7,20 @@ public class CrossFadePro : MonoBehaviour
 	public float fadeTime = 5.0f;
 	public Camera camera1;
 	public Camera camera2;
-	ScreenWipe instance = new ScreenWipe();
+	ScreenWipe screenWipe = new ScreenWipe();
 	
 	bool inProgress = false;
 	bool swap;
 	
 	void Start()
 	{
-		instance.InitCam();
+		screenWipe.InitCam();
 	}
 	
 	void Update()
 	{
 		
-		instance.Update();
+		screenWipe.Update();
 	}
 	
 	public void DoCrossFade()
@@ -42,7 +42,7 @@ public class CrossFadePro : MonoBehaviour
 		// calls back again.
 		swap = !swap;
 
-		yield return StartCoroutine( instance.CrossFadePro( swap ? camera1 : camera2,  swap ? camera2 : camera1, fadeTime ) );
+		yield return StartCoroutine( screenWipe.CrossFadePro( swap ? camera1 : camera2,  swap ? camera2 : camera1, fadeTime ) );
 		
 		
 		inProgress = false;

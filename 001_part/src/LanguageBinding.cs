@@ -76,14 +76,14 @@ public class LanguageBinding
     public static string GetDefaultLanguage()
     {
        
-		ConfigSwitcher.Locale.SelectionType defaultRegion = ConfigSwitcher.Locale.DefaultLanguage;
+		ConfigSwitcher.Locale.SelectionType selection = ConfigSwitcher.Locale.DefaultLanguage;
 		// Auto defers to the first line of Language.txt, which may itself select AutoSelect or a
 		// fixed language.
 		if (ConfigSwitcher.Locale.DefaultLanguage == ConfigSwitcher.Locale.SelectionType.Auto) {
-			defaultRegion = LoadFromConfig();
+			selection = LoadFromConfig();
 		}
 
-        switch (defaultRegion)
+        switch (selection)
         {
 			case ConfigSwitcher.Locale.SelectionType.AutoSelect:
                 return GetNoniOSLanguage();

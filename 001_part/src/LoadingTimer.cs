@@ -7,7 +7,7 @@ public class LoadingTimer : MonoBehaviour {
 	/// Minimum seconds the screen stays up. It drops to 2.0 when a CinematicParamObject exists, and
 	/// to 0 in editor or level-editor runs.
 	/// </summary>
-	float MIN_LOADING_TIME = 2.5f;
+	float mMinLoadingTime = 2.5f;
 	Timer mTimer = new Timer();
 	
 	// Use this for initialization
@@ -15,13 +15,13 @@ public class LoadingTimer : MonoBehaviour {
         GameObject cinematic = GameObject.Find("CinematicParamObject");
         if(cinematic != null)
         {
-            MIN_LOADING_TIME = 2.0f;
+            mMinLoadingTime = 2.0f;
         }
         // This check comes after the cinematic one, so a zero time wins over 2.0.
         if(ConfigSwitcher.IsLoadFromSVN || ConfigSwitcher.IsLevelEditor || ConfigSwitcher.IsUnityEditor)
             //when not in finapath loadingTime=0s
         {
-            MIN_LOADING_TIME = 0.0f;
+            mMinLoadingTime = 0.0f;
         }
         mTimer.resetTime();
         mTimer.startTime();
@@ -31,14 +31,14 @@ public class LoadingTimer : MonoBehaviour {
 	void Update () {
         mTimer.Update();
         // Progress runs from 0 to 100 while waiting, and is 100 once the time has passed.
-        if(mTimer.getTime() > MIN_LOADING_TIME)
+        if(mTimer.getTime() > mMinLoadingTime)
         {
             GetComponent<LoadingScreenWaitableObject>().SetProgress(100.0f);
             GetComponent<LoadingScreenWaitableObject>().SetDoneLoaded(true);
         }
         else
         {
-            GetComponent<LoadingScreenWaitableObject>().SetProgress(mTimer.getTime() / MIN_LOADING_TIME * 100.0f);
+            GetComponent<LoadingScreenWaitableObject>().SetProgress(mTimer.getTime() / mMinLoadingTime * 100.0f);
         }
 	    
 	}

@@ -29,18 +29,17 @@ public class LprojParser
 	{
 		Dictionary<string, StringSizePair> _translationData = new Dictionary<string, StringSizePair>();
 		Dictionary<string,string> substituteKeys=new Dictionary<string, string>();
-		_translationData.Clear();
 		
 		
 		try {
 			Regex rx = new Regex(@"\n;");
-			string[] tempString = rx.Split(fileContent);
-			foreach (string inBrackets in tempString) {
-				string[] items = inBrackets.TrimStart(new char[]{';'}).Split('\n')[0].TrimEnd('\r').Split('|');
+			string[] entries = rx.Split(fileContent);
+			foreach (string entry in entries) {
+				string[] items = entry.TrimStart(new char[]{';'}).Split('\n')[0].TrimEnd('\r').Split('|');
 				// get 2nd line
-				System.IO.StringReader sr1 = new System.IO.StringReader (inBrackets);
-				sr1.ReadLine ();
-				string value = sr1.ReadToEnd ();
+				System.IO.StringReader reader = new System.IO.StringReader (entry);
+				reader.ReadLine ();
+				string value = reader.ReadToEnd ();
 				// replace new lines with @@ markers
 				value = value.Replace ("\n", "@@");
 				value = value.Replace ("\r", string.Empty);
@@ -57,8 +56,8 @@ public class LprojParser
 				string substitute=null;
 				
 				
-				bool flagForIOS=false;
-				bool flagForPC=false;
+				bool forOtherPlatform=false;
+				bool forThisPlatform=false;
 				
 				// U uppercases the text. On PC/Mac, an entry marked IOS but not PC is skipped, and
 				// PC:key names a substitute. On other platforms the roles of PC and IOS are
@@ -70,18 +69,18 @@ public class LprojParser
 					if(PlatformConfig.IsPCMac)
 					{
 						if(flag=="IOS")
-							flagForIOS=true;
+							forOtherPlatform=true;
 						if(flag=="PC")
-							flagForPC=true;
+							forThisPlatform=true;
 						if(flag.StartsWith("PC:"))
 							substitute=flag.Split(new char[]{':'}, 2)[1];
 					}
 					else
 					{
 						if(flag=="PC")
-							flagForIOS=true;
+							forOtherPlatform=true;
 						if(flag=="IOS")
-							flagForPC=true;
+							forThisPlatform=true;
 						if(flag.StartsWith("IOS:"))
 							substitute=flag.Split(new char[]{':'}, 2)[1];
 					}
@@ -89,7 +88,7 @@ public class LprojParser
 				}
 				
 				
-				if(flagForIOS&&!flagForPC)
+				if(forOtherPlatform&&!forThisPlatform)
 					continue;
 				
 				if(substitute!=null)
@@ -149,7 +148,6 @@ public class LprojParser
 		// format UILocaleTableKey	number	fontsize O2 modifier "key" = "Texte"
 		Dictionary<string, StringSizePair> _translationData = new Dictionary<string, StringSizePair>();
 		Dictionary<string,string> substituteKeys=new Dictionary<string, string>();
-		_translationData.Clear ();
 		
 		try {
 			
@@ -185,8 +183,8 @@ public class LprojParser
 						string substitute=null;
 						
 						
-						bool flagForIOS=false;
-						bool flagForPC=false;
+						bool forOtherPlatform=false;
+						bool forThisPlatform=false;
 						
 						foreach (string flag in flags) {
 							if (flag=="U") {
@@ -195,18 +193,18 @@ public class LprojParser
 							if(PlatformConfig.IsPCMac)
 							{
 								if(flag=="IOS")
-									flagForIOS=true;
+									forOtherPlatform=true;
 								if(flag=="PC")
-									flagForPC=true;
+									forThisPlatform=true;
 								if(flag.StartsWith("PC:"))
 									substitute=flag.Split(new char[]{':'}, 2)[1];
 							}
 							else
 							{
 								if(flag=="PC")
-									flagForIOS=true;
+									forOtherPlatform=true;
 								if(flag=="IOS")
-									flagForPC=true;
+									forThisPlatform=true;
 								if(flag.StartsWith("IOS:"))
 									substitute=flag.Split(new char[]{':'}, 2)[1];
 							}
@@ -216,7 +214,7 @@ public class LprojParser
 						
 						// Same platform rule as the other format: an entry marked only for the
 						// other platform is dropped.
-						if(flagForIOS&&!flagForPC)
+						if(forOtherPlatform&&!forThisPlatform)
 							continue;
 						
 						if(substitute!=null)

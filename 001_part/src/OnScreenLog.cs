@@ -79,7 +79,7 @@ public class OnScreenLog : MonoBehaviour {
 		/// <summary>
 		/// Free-memory extremes persist across level loads, so they cover the whole session.
 		/// </summary>
-		double maxMemory = 0.0f;
+		double maxMemory = 0.0;
 		double minMemory = double.MaxValue;
 		int maxTexMem = 0;
 		public void Update() {
@@ -87,9 +87,8 @@ public class OnScreenLog : MonoBehaviour {
 			maxMemory = Math.Max( mem, maxMemory );
 			minMemory = Math.Min( mem, minMemory );
 
-			// The value is in bytes, not megabytes; it is divided down only when formatted below.
-			int memTexMB = OnScreenLog.GetTextureMemory();
-			maxTexMem = Math.Max( memTexMB, maxTexMem );
+			int texMemBytes = OnScreenLog.GetTextureMemory();
+			maxTexMem = Math.Max( texMemBytes, maxTexMem );
 
 			labelStatShadow.text = labelStat.text = string.Format(
 				"Current Free Memory: {0,8:0.000} MB\n" +
@@ -98,7 +97,7 @@ public class OnScreenLog : MonoBehaviour {
 				"\n" +
 				"Current Texture Memory: {3,8:0.0} MB\n" +
 				"Highest Texture Memory: {4,8:0.0} MB\n",
-					mem, minMemory, maxMemory, ( memTexMB / (1024.0 * 1024.0) ), ( maxTexMem / ( 1024.0 * 1024.0 ) )
+					mem, minMemory, maxMemory, ( texMemBytes / (1024.0 * 1024.0) ), ( maxTexMem / ( 1024.0 * 1024.0 ) )
 				);
 		}
 

@@ -236,8 +236,8 @@ public class RouteEngine
         // Best way to track the closest one is by going in the same direction and testing if we need to turn CCW or CW. 
         // This also means we can re-use this for other direction searches.
         var unitVector = GetGridDirectionVector(dir);
-        var startX = (int)source.GridPosX;
-        var startY = (int)source.GridPosY;
+        var startX = source.GridPosX;
+        var startY = source.GridPosY;
         var dX = (int)unitVector.x;
         // Y is negated because grid rows grow opposite to the Vector2.up used by
         // GetGridDirectionVector.
@@ -327,14 +327,14 @@ public class RouteEngine
         }
 
         // If we don't find anything, give up. Improve the map next time.
-        var temp = source.Identifier.Split('_');
+        var idParts = source.Identifier.Split('_');
         // The fallback expects the source identifier to end in "_<building id>". int.Parse throws
         // if that last part is not a number.
-        var utag = int.Parse(temp[temp.Length-1]);
+        var buildingId = int.Parse(idParts[idParts.Length-1]);
 
         Debug.LogWarning("Failed to find matching intersection for " + source.Identifier + source.GridCoord 
             + ", reverting to closest one! Fix in map editor!"
-            + "Build type was :" + BuildingManager.Instance().GetBuildingByID(utag).GetBuildingInfo().buildingType);
+            + "Build type was :" + BuildingManager.Instance().GetBuildingByID(buildingId).GetBuildingInfo().buildingType);
         return FindClosestNode(source.Position, Direction.Any);
     }
 
@@ -556,8 +556,8 @@ public class RouteEngine
             if (gridCoords == elem.GridCoord)
                 continue;
 
-            var visec = gridCoords - elem.GridCoord;
-            var grid_dist = visec.magnitude;
+            var offset = gridCoords - elem.GridCoord;
+            var grid_dist = offset.magnitude;
 
             if (grid_dist < closestDistance)
             {
@@ -609,12 +609,12 @@ public class RouteEngine
                 if (dest.B.GridPosX == position.GridPosX && dest.B.GridPosY == position.GridPosY)
                     return dest.B;   
             }
-            var str2 = "Road blocked " + dests.Count + " items, should be 1! Happened at: " + position.GridCoord + "\n";
+            var str = "Road blocked " + dests.Count + " items, should be 1! Happened at: " + position.GridCoord + "\n";
             foreach (var v in dests)
             {
-                str2 += v.A.Identifier + ":" + v.A.GridCoord + " -> " + v.B.Identifier + ":" + v.B.GridCoord + "\n";
+                str += v.A.Identifier + ":" + v.A.GridCoord + " -> " + v.B.Identifier + ":" + v.B.GridCoord + "\n";
             }
-            Debug.LogError(str2);
+            Debug.LogError(str);
         }
         Location closestItem = null;
         float closestDist = float.MaxValue;
@@ -666,14 +666,14 @@ public class RouteEngine
         if (dist > radius * radius)
             return null;
 
-        var dist2 = int.MaxValue;
+        var lowestCost = int.MaxValue;
         Location closestLoc = null;
         foreach (var elem in candidates)
         {
-            var loc_dist = pathCost[origin.sortId][elem.sortId];
-            if (loc_dist < dist2)
+            var cost = pathCost[origin.sortId][elem.sortId];
+            if (cost < lowestCost)
             {
-                dist2 = loc_dist;
+                lowestCost = cost;
                 closestLoc = elem;
             }
         }
@@ -768,15 +768,15 @@ public class RouteEngine
         var path = GetPath(origin.sortId, destination.sortId);
         var ret = new List<Location>();
         ret.Add(origin);
-        foreach (var loc in path)
+        foreach (var index in path)
         {
             // GetPath returns only interior vertices, so origin and destination are added around
             // them. Consecutive nodes on the same grid cell, such as the twin A_/a_ obstacle nodes
             // or R_ copies, collapse into one entry.
-            var L = locations[loc];
+            var location = locations[index];
             // Just remove duplicated entries...
-            if (ret[ret.Count - 1].GridCoord != L.GridCoord)
-                ret.Add(L);
+            if (ret[ret.Count - 1].GridCoord != location.GridCoord)
+                ret.Add(location);
         }
         ret.Add(destination);
         return ret;

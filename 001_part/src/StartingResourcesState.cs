@@ -44,24 +44,24 @@ public class StartingResourcesState : LevelDesigner.ILevelDesignerState
         // Start here is fixed.
 		GUILayout.BeginArea(new Rect(ld.DockingPoint.x + 20, ld.DockingPoint.y + 105, 250, 550));
         
-        BldldResourceGUI("Gold");
-		BldldResourceGUI("Stones");
-		BldldResourceGUI("Joy");
-		BldldResourceGUI("Builders");
-		BldldResourceGUI("Priests");
-        BldldResourceGUI("LevelTimeInSecond");
-        BldldResourceGUI("TimerSoundThreshold");
-        BldldResourceGUI("FoodEgg");
-        BldldResourceGUI("RockEgg");
-        BldldResourceGUI("FastUnknownEgg");
-		BldldResourceGUI("SlowUnknownEgg");
+        BuildResourceGUI("Gold");
+		BuildResourceGUI("Stones");
+		BuildResourceGUI("Joy");
+		BuildResourceGUI("Builders");
+		BuildResourceGUI("Priests");
+        BuildResourceGUI("LevelTimeInSecond");
+        BuildResourceGUI("TimerSoundThreshold");
+        BuildResourceGUI("FoodEgg");
+        BuildResourceGUI("RockEgg");
+        BuildResourceGUI("FastUnknownEgg");
+		BuildResourceGUI("SlowUnknownEgg");
 		
 		GUILayout.EndArea();
 	}
 	
 	//-------------------------------------------------------------------------------
 
-	void BldldResourceGUI(string key)
+	void BuildResourceGUI(string key)
 	{
 		GUILayout.BeginHorizontal();
 			GUILayout.Label(key + ": ");

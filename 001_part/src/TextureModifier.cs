@@ -20,19 +20,18 @@ public class TextureModifier
 
 		Color[] pixels = tex.GetPixels();
 
-		tex = (Texture2D)UnityEngine.Object.Instantiate( tex ) as Texture2D;
+		tex = (Texture2D)UnityEngine.Object.Instantiate( tex );
 
 		for( int i = 0; i < pixels.Length; i++ )
 		{
-			// Despite the names, w is the row and h the column of pixel i.
-			int w = (int)( i / tex.width );
-			int h = i % tex.width;
+			int row = i / tex.width;
+			int column = i % tex.width;
 			
 			switch( pattern )
 			{
 				case Pattern.Checker :	
 				
-					pixels[i].r = pixels[i].g = pixels[i].b = ( ( w + h ) & 1 ) == 0 ? 1 : 0;	
+					pixels[i].r = pixels[i].g = pixels[i].b = ( ( row + column ) & 1 ) == 0 ? 1 : 0;	
 					
 					break;
 				
@@ -40,22 +39,22 @@ public class TextureModifier
 
 					// Only cells whose row plus column is even are repainted; the rest keep their
 					// original colour.
-					if( ( ( w + h ) & 1 ) != 0 )						
+					if( ( ( row + column ) & 1 ) != 0 )						
 						break;
 
-					pixels[i].r = pixels[i].g = pixels[i].b = ( ( w ) & 1 ) == 0 ? 1 : 0;						
+					pixels[i].r = pixels[i].g = pixels[i].b = ( ( row ) & 1 ) == 0 ? 1 : 0;						
 					
 					break;
 				
 				case Pattern.VerticalLines :
 
-					pixels[i].r = pixels[i].g = pixels[i].b = ( ( h ) & 1 ) == 0 ? 1 : 0;						
+					pixels[i].r = pixels[i].g = pixels[i].b = ( ( column ) & 1 ) == 0 ? 1 : 0;						
 					
 					break;
 				
 				case Pattern.HorizontalLines :
 
-					pixels[i].r = pixels[i].g = pixels[i].b = ( ( w ) & 1 ) == 0 ? 1 : 0;						
+					pixels[i].r = pixels[i].g = pixels[i].b = ( ( row ) & 1 ) == 0 ? 1 : 0;						
 					
 					break;
 			}

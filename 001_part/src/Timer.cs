@@ -150,10 +150,9 @@ public class Timer
 		int min, sec;
 		float ms;
 
-		float timeElapsed = currentTime;
-		min = (int) (timeElapsed / 60);
-		sec = (int)timeElapsed % 60;
-		ms = (timeElapsed * 1000);
+		min = (int) (currentTime / 60);
+		sec = (int)currentTime % 60;
+		ms = (currentTime * 1000);
 		ms = (int) ms % 99;
 
 		string secs = sec.ToString();
@@ -168,8 +167,6 @@ public class Timer
 		if (mss.Length < 2)
 			mss = "0" + mss;
 
-		string res = mins + ":" + secs;
-		
-		return res;
+		return mins + ":" + secs;
 	}
 }

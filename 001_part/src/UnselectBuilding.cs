@@ -35,10 +35,10 @@ public class UnselectBuilding : MonoBehaviour
             int buildingSup = Extensions.Offset3_2Y(-668, 58);
             int buildingInf = Extensions.Offset3_2Y(-50, -68);
 
-            Vector2 PosCamera = AutoAdjustingCamera.LastInstance.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
+            Vector2 clickPos = AutoAdjustingCamera.LastInstance.GetComponent<Camera>().ScreenToWorldPoint(Input.mousePosition);
 
             // Strict bounds: a click exactly on either edge does nothing.
-            if (PosCamera.y > buildingSup && PosCamera.y < buildingInf)
+            if (clickPos.y > buildingSup && clickPos.y < buildingInf)
             {
                 //Unselect all buildings
                 BuildingManager.Instance().UnSelectAllBuildings();

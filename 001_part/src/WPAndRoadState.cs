@@ -111,12 +111,12 @@ public class WPAndRoadState : LevelDesigner.ILevelDesignerState
 		{
 			if (mObject.A != null && mObject.B != null && mConnectionMarker != null)
 			{
-				LineRenderer lineRenderer = (LineRenderer) mConnectionMarker.GetComponent<LineRenderer>();
+				LineRenderer lineRenderer = mConnectionMarker.GetComponent<LineRenderer>();
 				lineRenderer.SetVertexCount(2);
 				// Y is negated because the stored positions grow downward while world Y grows
 				// upward, matching the waypoint markers.
-				Vector2 a = new Vector2((float)mObject.A.Position.x, (float)-mObject.A.Position.y);
-				Vector2 b = new Vector2((float)mObject.B.Position.x, (float)-mObject.B.Position.y);
+				Vector2 a = new Vector2(mObject.A.Position.x, -mObject.A.Position.y);
+				Vector2 b = new Vector2(mObject.B.Position.x, -mObject.B.Position.y);
 				lineRenderer.SetPosition( 0, a );
 				lineRenderer.SetPosition( 1, b );
 			}
@@ -244,7 +244,7 @@ public class WPAndRoadState : LevelDesigner.ILevelDesignerState
 	{
 		GameObject go = Object.Instantiate( AssetLoader.Load<GameObject>("Debug/WaypointDebug") ) as GameObject;
 		go.name = "Waypoint - " + item.mObject.Identifier;
-		Vector2 pos = new Vector2((float)item.mObject.Position.x, (float)-item.mObject.Position.y);
+		Vector2 pos = new Vector2(item.mObject.Position.x, -item.mObject.Position.y);
 		go.transform.position = pos;
 		item.mWayPointMarker = go;
 	}
@@ -458,15 +458,15 @@ public class WPAndRoadState : LevelDesigner.ILevelDesignerState
 			{
 				// project (it seems that generic list of rendering engine doesn't have a flat list version)
 				RouteEngine.Connection myConn = ((WPAndRoadState.ConnectionItem)mSelectedConnection).mObject;
-				int iMyLocation = ld.mConnectionsList.IndexOf(myConn);
-				iMyLocation--;
-				if (iMyLocation < 0)
-					iMyLocation = 0;
+				int iMyConn = ld.mConnectionsList.IndexOf(myConn);
+				iMyConn--;
+				if (iMyConn < 0)
+					iMyConn = 0;
 			
 				ld.mConnectionsList.Remove(myConn);
-				ld.mConnectionsList.Insert(iMyLocation, myConn);
+				ld.mConnectionsList.Insert(iMyConn, myConn);
 				mConnectionList.Remove(mSelectedConnection);
-				mConnectionList.Insert(iMyLocation, mSelectedConnection);
+				mConnectionList.Insert(iMyConn, mSelectedConnection);
 			}
 		}
 	}
@@ -479,15 +479,15 @@ public class WPAndRoadState : LevelDesigner.ILevelDesignerState
 			{
 				// project (it seems that generic list of rendering engine doesn't have a flat list version)
 				RouteEngine.Connection myConn = ((WPAndRoadState.ConnectionItem)mSelectedConnection).mObject;
-				int iMyLocation = ld.mConnectionsList.IndexOf(myConn);
-				iMyLocation++;
-				if (iMyLocation == ld.mConnectionsList.Count) // clamp to end
-					iMyLocation --;
+				int iMyConn = ld.mConnectionsList.IndexOf(myConn);
+				iMyConn++;
+				if (iMyConn == ld.mConnectionsList.Count) // clamp to end
+					iMyConn --;
 			
 				ld.mConnectionsList.Remove(myConn);
-				ld.mConnectionsList.Insert(iMyLocation, myConn);
+				ld.mConnectionsList.Insert(iMyConn, myConn);
 				mConnectionList.Remove(mSelectedConnection);
-				mConnectionList.Insert(iMyLocation, mSelectedConnection);
+				mConnectionList.Insert(iMyConn, mSelectedConnection);
 			}
 		}
 	}

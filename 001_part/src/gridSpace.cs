@@ -3,7 +3,7 @@ using UnityEngine;
 public class gridSpace {
     private Vector2 mTopLeftPos = new Vector2();
     private Vector2 mCenterPos = new Vector2();
-    private Vector2 gridSpaceWidth, gridSpaceHeight;
+    private Vector2 mHalfWidthOffset, mHalfHeightOffset;
 
     public gridSpace() { }
 
@@ -13,8 +13,8 @@ public class gridSpace {
     /// </summary>
     public gridSpace(Vector2 p, float h, float w) {
         mTopLeftPos = p;
-        gridSpaceWidth = new Vector2(w / 2, 0);
-        gridSpaceHeight = new Vector2(0, -h / 2);//screen space so the bottom is -H
+        mHalfWidthOffset = new Vector2(w / 2, 0);
+        mHalfHeightOffset = new Vector2(0, -h / 2);//screen space so the bottom is -H
         UpdateCenterPos();
     }
 
@@ -29,8 +29,7 @@ public class gridSpace {
     /// position.
     /// </summary>
     private void UpdateCenterPos() {
-        Vector2 adjustment = new Vector2();
-        adjustment = gridSpaceWidth + gridSpaceHeight;
+        Vector2 adjustment = mHalfWidthOffset + mHalfHeightOffset;
         adjustment = Grid.ShearCoordinate(adjustment);
         mCenterPos = mTopLeftPos + adjustment;
     }
