@@ -8,7 +8,7 @@ public class BGM_SoundTrigger : MonoBehaviour
 	void Start () 
     {
         // An empty or unset name stops the current music instead of playing.
-        if (false == string.IsNullOrEmpty(SoundName))
+        if (!string.IsNullOrEmpty(SoundName))
         {
             AudioManager.PlayBGM(SoundName);
         }

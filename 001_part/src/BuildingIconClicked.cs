@@ -14,14 +14,11 @@ public class BuildingIconClicked : MonoBehaviour
 			return;
 		}
 		
-		if(mAssociatedBuilding != null)
-		{	
-			// Flag is set before dispatching so waiting tutorial steps see the action.
-			ContinueScript.ActionTrigerred = true;
-	
-			mAssociatedBuilding.DispatchPriest();
-			ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.RentClicked());
-		}
+		// Flag is set before dispatching so waiting tutorial steps see the action.
+		ContinueScript.ActionTrigerred = true;
+
+		mAssociatedBuilding.DispatchPriest();
+		ScenarioManager.SendTrigger(new ScenarioManager.ScenarioTrigger.RentClicked());
 	}
 	
 	

@@ -75,7 +75,6 @@ public class CinematicElementsLoader: MonoBehaviour {
 		};
 		List<CinematicAnimation> mScale13 = new List<CinematicAnimation>{};
 		
-		List<CinematicAnimatedObject[]> ListOfListForScene13 = AnimationElement;
 		CinematicAnimatedObject[] AnimationElement13 = new CinematicAnimatedObject[3];
 		
 		AnimationElement13[0] = new CinematicAnimatedObject("12_hapou_gene", mTranslation13, mRotation13, mAlpha13, mScale13);
@@ -109,9 +108,7 @@ public class CinematicElementsLoader: MonoBehaviour {
 		List<CinematicAnimation> mScale15 = new List<CinematicAnimation>{};
 		AnimationElement13[2] = new CinematicAnimatedObject("12_hapou_gene3", mTranslation15, mRotation15, mAlpha15, mScale15);
 
-		// ListOfListForScene13 refers to the same list as AnimationElement, so this array lands at
-		// index 0, before the empty ones below.
-		ListOfListForScene13.Add(AnimationElement13);
+		AnimationElement.Add(AnimationElement13);
 		// Empty arrays give further scene slots that animate nothing.
 		AnimationElement.Add (new CinematicAnimatedObject[0]); //１
 		AnimationElement.Add (new CinematicAnimatedObject[0]); //２
@@ -145,11 +142,9 @@ public class CinematicElementsLoader: MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		int temp = 0;
-		
 		// Only the first scene entry (index 0) is played; it is the three-object array added
 		// first, ahead of the four empty arrays appended after it.
-		foreach (CinematicAnimatedObject element in AnimationElementsList[temp]) {
+		foreach (CinematicAnimatedObject element in AnimationElementsList[0]) {
 			// Find matches by name among active objects and returns null when none matches, so
 			// every mObjectName must name an active object in the loaded scene.
 			GameObject o = GameObject.Find(element.mObjectName);

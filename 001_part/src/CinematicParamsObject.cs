@@ -24,13 +24,11 @@ public class CinematicParamsObject : MonoBehaviour
         if (goCinematicParamsObject == null)
         {
             goCinematicParamsObject = new GameObject("CinematicParamObject");
-            CinematicParamsObject temp = goCinematicParamsObject.AddComponent<CinematicParamsObject>();
-            return temp;
+            return goCinematicParamsObject.AddComponent<CinematicParamsObject>();
         }
         else
         {
-            CinematicParamsObject temp = goCinematicParamsObject.GetComponent<CinematicParamsObject>();
-            return temp;
+            return goCinematicParamsObject.GetComponent<CinematicParamsObject>();
         }
     }
 }

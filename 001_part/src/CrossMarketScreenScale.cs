@@ -5,7 +5,7 @@ public class CrossMarketScreenScale : CrossMarketBannerScalerInterface {
 	public override float Scale{
 		get{
 			// Scales to 0.8 at 768 pixels screen height, e.g. 1536 pixels gives 1.6.
-			return .8f	*  (float)Screen.height / 768f;
+			return .8f	*  Screen.height / 768f;
 		}
 	}
 }

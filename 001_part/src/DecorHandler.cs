@@ -15,7 +15,7 @@ public class DecorHandler : MonoBehaviour
 	public void Start()
 	{
 		// hide everything!
-		this.gameObject.gameObject.active = false;
+		this.gameObject.active = false;
 	}
 
 	public void SetSprite(Sprite sp)

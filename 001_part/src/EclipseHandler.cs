@@ -26,7 +26,7 @@ public class EclipseHandler
 	}
 
 	/// <summary>
-	/// Whether the eclipse is on (nothing in the game's files sets it yet).
+	/// Whether the eclipse is on (nothing in the code sets it to true).
 	/// </summary>
 	public bool Eclipse { get; set; }
 

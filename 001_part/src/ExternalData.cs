@@ -66,8 +66,7 @@ public class ExternalData
 	{
         // The file name is appended after a "/", so it must be relative to the external data root,
         // e.g. "texture.jpg".
-        WWW w = new WWW(ExternalWWWDataPath + "/" + fileName);
-		return w;
+        return new WWW(ExternalWWWDataPath + "/" + fileName);
 	}
 
     /// <summary>

@@ -49,7 +49,7 @@ public class EyeMovingCharacter {
 		mRightEyeSprite = SpriteSet.InstanciateSprite(rightEyeSpriteName);
 		mRightEyeSprite.hidden = false;
 		mRightEyeSprite.SetCenterPosition(mRightEyeCenterPosition);
-		mRightEyeSprite.SetDrawLayer(1);
+		mRightEyeSprite.SetDrawLayer(Z_LAYER.FOREGROUND);
 		// Eyes sit one unit above zIndex and the background two, keeping the draw order
 		// consistent.
 		mRightEyeSprite.SetZ(mZIndex + 1.0f);
@@ -58,14 +58,14 @@ public class EyeMovingCharacter {
 		mLeftEyeSprite = SpriteSet.InstanciateSprite(leftEyeSpriteName);
 		mLeftEyeSprite.hidden = false;
 		mLeftEyeSprite.SetCenterPosition(mLeftEyeCenterPosition);
-		mLeftEyeSprite.SetDrawLayer(1);
+		mLeftEyeSprite.SetDrawLayer(Z_LAYER.FOREGROUND);
 		mLeftEyeSprite.SetZ(mZIndex + 1.0f);
 		mLeftEyeSprite.Transform();
 		
 		mEyeBackgroundSprite = SpriteSet.InstanciateSprite(eyeBackgroundSpriteName);
 		mEyeBackgroundSprite.hidden = false;
 		mEyeBackgroundSprite.SetPosition(mEyeBackgroundPosition);
-		mEyeBackgroundSprite.SetDrawLayer(0);
+		mEyeBackgroundSprite.SetDrawLayer(Z_LAYER.BACKGROUND);
 		mEyeBackgroundSprite.SetZ(mZIndex + 2.0f);
 		mEyeBackgroundSprite.Transform();
 	}
@@ -161,7 +161,6 @@ public class EyeMovingCharacter {
 		LookAt(mFollowPoint.transform.position);
 		mMinFrequency = minFrequency;
 		mMaxFrequency = maxFrequency;
-		mLookAtPosition = positions;
 		mFrequency = UnityEngine.Random.Range(minFrequency,maxFrequency);
 		mTimer.resetTime();
 		mTimer.startTime();
@@ -169,9 +168,8 @@ public class EyeMovingCharacter {
 
 	
 	private float GetCircleAngle(Vector2 v1, Vector2 v2) {
-		float CosTheta =  Vector2.Dot(v1.normalized,v2.normalized);
-		float angle = Mathf.Acos(CosTheta);
-		return angle;
+		float cosTheta =  Vector2.Dot(v1.normalized,v2.normalized);
+		return Mathf.Acos(cosTheta);
 	}
 	
 	

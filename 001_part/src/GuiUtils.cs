@@ -64,7 +64,6 @@ public static class GuiUtils
 		// Positions are laid out against a 768-pixel-high screen, so at yRes 1080 the factor is
 		// 1.40625 and (100, 200) becomes (140.625, 281.25).
 		float factor = yRes/768.0f;
-		Vector2 result = pos * factor;
-		return result;
+		return pos * factor;
 	}
 }

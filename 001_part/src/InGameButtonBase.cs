@@ -119,7 +119,7 @@ public class InGameButtonBase : MonoBehaviour
         if(mButtonObject.mHasTextPopup)
         {
             //-122 to position it over the button
-            mMenu.mTextPopup.SetPosition(new Vector2(mButtonObject.ScreenPosition.x, mButtonObject.ScreenPosition.y + -122f));
+            mMenu.mTextPopup.SetPosition(new Vector2(mButtonObject.ScreenPosition.x, mButtonObject.ScreenPosition.y - 122f));
             // Title and text come from the button's own tooltip IDs, so every button shares the
             // single popup owned by the menu.
             mMenu.mTextPopup.SetTitle(mButtonObject.mTooltipTitleID);

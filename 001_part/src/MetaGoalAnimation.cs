@@ -8,17 +8,17 @@ public class MetaGoalAnimation : MonoBehaviour
     {
         this.mSprite = SpriteSet.InstanciateSprite("icon_amber");
         this.mSprite.hidden = true;
-        this.mSprite.SetDrawLayer(0);
+        this.mSprite.SetDrawLayer(Z_LAYER.BACKGROUND);
         this.mSprite.SetZ(-750f);
-        this.mSprite.client.transform.parent = base.gameObject.transform;
+        this.mSprite.client.transform.parent = this.gameObject.transform;
         // The icon is parked off-screen until Update first places it on the path.
         this.mSprite.client.transform.localPosition = new Vector3(2000f, 2000f, 0f);
 
         this.mGlowEffect = SpriteSet.InstanciateAnimatedSprite("construction_complete");
         this.mGlowEffect.hidden = true;
-        this.mGlowEffect.SetDrawLayer(0);
+        this.mGlowEffect.SetDrawLayer(Z_LAYER.BACKGROUND);
         this.mGlowEffect.SetZ(-749f);
-        this.mGlowEffect.client.transform.parent = base.gameObject.transform;
+        this.mGlowEffect.client.transform.parent = this.gameObject.transform;
         this.mGlowEffect.client.transform.localPosition = new Vector3(-50f, 0, -749);
 
 

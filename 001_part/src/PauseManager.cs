@@ -83,8 +83,7 @@ public class PauseManager
 		// when a menu object exists.
 		if(mPauseGUIGameObject != null)
         {
-			PauseMenuGUI temp = (PauseMenuGUI)mPauseGUIGameObject.GetComponent<PauseMenuGUI>();
-            temp.FreeButton();
+			mPauseGUIGameObject.GetComponent<PauseMenuGUI>().FreeButton();
 			Object.Destroy(mPauseGUIGameObject);
 
 			Object[] arr = Object.FindObjectsOfType(typeof (TutorialAnimation));

@@ -32,7 +32,7 @@ public class ProgressTracker : MonoBehaviour {
         nbframes++;
         // The frame count is shown before the percentage, e.g. "42   37.50 %".
         string progressToStr = string.Format("{0:F2} %", progress);
-        guiText.text = nbframes.ToString() + "   " + progressToStr.ToString();
+        guiText.text = nbframes.ToString() + "   " + progressToStr;
 
         // The colour is red at zero or below, yellow under 100, and green from 100 up.
         if (progress <= 0)

@@ -40,7 +40,7 @@ public class RadioButton : MonoBehaviour
 	{
 		// A button built from code skips this, because its sprite names and position come later
 		// through a public Init call.
-		if (!(InstanciatedFromCode))
+		if (!InstanciatedFromCode)
 		{
 			Init();
 		}	

@@ -27,7 +27,7 @@ public class ScreenWipe {
         {
           // Remembers whether cam2 had a live listener so cleanup restores it, keeping only one
           // listener active during the fade.
-          reEnableListener = l.enabled ? true : false;
+          reEnableListener = l.enabled;
           l.enabled = false;
         }
      }

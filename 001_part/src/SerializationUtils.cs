@@ -143,8 +143,6 @@ public sealed class SingleReferenceAttribute : Attribute
 
 public static class TypeConverter
 {
-    static Dictionary<string, int> ib;
-
     /// <summary>
     /// Turns saved text back into a value of the requested type. Numbers use int.Parse and
     /// long.Parse with the current culture, while float and double use the invariant culture, so
@@ -176,9 +174,9 @@ public static class TypeConverter
             // including empty text, reads as false.
             switch (str.ToLower())
             {
-                case ("1"):
-                case ("true"):
-                case ("yes"):
+                case "1":
+                case "true":
+                case "yes":
                     return true;
                 default:
                     return false;

@@ -226,8 +226,7 @@ public class SpriteManagerInfo
     {
         // A separate copy is made for each manager, so changes such as the render queue or Eclipse
         // registration do not alter the shared asset.
-        Material material = UnityEngine.Object.Instantiate(AssetLoader.Load<Material>(materialName)) as Material;
-        return material;
+        return UnityEngine.Object.Instantiate(AssetLoader.Load<Material>(materialName)) as Material;
     }
 
     /// <summary>

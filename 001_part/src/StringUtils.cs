@@ -11,11 +11,8 @@ public static class StringUtils
 	public static string ClearNonNumericInString( string s )
 	{
 		string result = string.Empty;
-		char current;
-		
-		foreach( char current1 in s )	
+		foreach( char current in s )	
 		{
-			current = current1;
 			if( (current >= '0' && current <= '9')
 				|| current == '.')
 			{
@@ -28,11 +25,8 @@ public static class StringUtils
 	public static string ClearNonIntegerInString( string s )
 	{
 		string result = string.Empty;
-		char current;
-		
-		foreach( char current1 in s )	
+		foreach( char current in s )	
 		{
-			current = current1;
 			if( (current >= '0' && current <= '9'))
 			{
 				result += current;
