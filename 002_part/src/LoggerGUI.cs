@@ -13,7 +13,7 @@ public class LoggerGUI : DebugGUI.Element
     /// Each entry is one display line. The list is never trimmed except by Clear, so it grows with
     /// the log.
     /// </summary>
-    private List<string> sb = new List<string>(); // StringBuilder does not work for some reason
+    private List<string> lines = new List<string>(); // StringBuilder does not work for some reason
     private bool enabled = true;
     private int lineCount = 13;
 
@@ -65,7 +65,7 @@ public class LoggerGUI : DebugGUI.Element
     public void DisplayGUI(bool inMenu)
     {       
         // About 15 px per visible line plus 8 px of padding, e.g. 13 lines gives 203 px.
-        float height = Math.Min(sb.Count, lineCount) * 15 + 8;
+        float height = Math.Min(lines.Count, lineCount) * 15 + 8;
         
         GUILayout.BeginVertical();
         
@@ -74,12 +74,12 @@ public class LoggerGUI : DebugGUI.Element
             GUILayout.BeginHorizontal();
             if(GUILayout.Button("Clear"))
             {
-                sb.Clear();
+                lines.Clear();
             }
             
-			bool newEnabled = enabled;
+			bool wasEnabled = enabled;
             enabled = GUILayout.Toggle(enabled, string.Empty);
-			if(newEnabled != enabled)
+			if(wasEnabled != enabled)
 			{
 				PlayerPrefs.SetInt(keyEnabled, enabled ? 1 : 0);
 				PlayerPrefs.Save();
@@ -99,11 +99,11 @@ public class LoggerGUI : DebugGUI.Element
 			{
 				// Pins the view to the last lineCount lines, e.g. 40 lines with 13 shown gives
 				// start 27.
-				scrollPos = Math.Max(sb.Count - lineCount, 0); 
+				scrollPos = Math.Max(lines.Count - lineCount, 0); 
 			}
 
-			int pos = Clamp(scrollPos, 0, sb.Count - 1);
-			int count = Math.Min(sb.Count, lineCount);
+			int pos = Clamp(scrollPos, 0, lines.Count - 1);
+			int count = Math.Min(lines.Count, lineCount);
 			string[] visible = new string[0];
 			if(count > 0)
 			{
@@ -112,7 +112,7 @@ public class LoggerGUI : DebugGUI.Element
 					// GetRange throws when pos plus count runs past the end, e.g. after the line
 					// count grows while scrolled down; the error is logged and the area is left
 					// empty.
-					visible = sb.GetRange(pos, count).ToArray();
+					visible = lines.GetRange(pos, count).ToArray();
 				}
 				catch(Exception e)
 				{
@@ -125,17 +125,17 @@ public class LoggerGUI : DebugGUI.Element
             GUILayout.TextArea(txt, GUILayout.MaxHeight(height), GUILayout.MaxWidth(Screen.width));
             
             // scroll bar
-            scrollPos = (int)GUILayout.VerticalScrollbar(scrollPos, Clamp(sb.Count, 1, lineCount), 0, Math.Max(1, sb.Count), GUILayout.MaxHeight(height));
+            scrollPos = (int)GUILayout.VerticalScrollbar(scrollPos, Clamp(lines.Count, 1, lineCount), 0, Math.Max(1, lines.Count), GUILayout.MaxHeight(height));
             
             GUILayout.EndHorizontal();
 
             // bottom row
             GUILayout.BeginHorizontal(); // bottom row
             GUILayout.Box(string.Format("Lines: {0,2}", lineCount.ToString()), GUILayout.Width(65));
-            int newLineCount = lineCount;
+            int oldLineCount = lineCount;
             // The slider allows 1 to 20 lines; a change resets the scroll to the top.
             lineCount = (int)GUILayout.HorizontalSlider(lineCount, 1, 20, GUILayout.Width(100));
-            if(newLineCount != lineCount)
+            if(oldLineCount != lineCount)
             {
                 PlayerPrefs.SetInt(keyLineCount, lineCount);
                 PlayerPrefs.Save();
@@ -147,7 +147,7 @@ public class LoggerGUI : DebugGUI.Element
         }
         else
         {
-			string txt = string.Join("\n\r", sb.GetRange(Math.Max(0, sb.Count - lineCount), Math.Min(sb.Count, lineCount)).ToArray());
+			string txt = string.Join("\n\r", lines.GetRange(Math.Max(0, lines.Count - lineCount), Math.Min(lines.Count, lineCount)).ToArray());
 			
 			GUILayout.Box(txt, GUILayout.Height(height), GUILayout.MinHeight(0));
         }
@@ -167,7 +167,7 @@ public class LoggerGUI : DebugGUI.Element
             return;
             
         // add time to log
-        string[] split = logString.TrimEnd(new char[0]).Split(new char [2]{'\n', '\r'});
+        string[] split = logString.TrimEnd().Split(new char [2]{'\n', '\r'});
         for(int i = 0; i < split.Length; i++)
         {
             if(i == 0)
@@ -184,19 +184,19 @@ public class LoggerGUI : DebugGUI.Element
             }
         }
         
-        sb.AddRange(split);
+        lines.AddRange(split);
         
         if(type != LogType.Log && !string.IsNullOrEmpty(stackTrace))
         {
-            sb.Add(string.Empty);
+            lines.Add(string.Empty);
             
-            split = stackTrace.TrimEnd(new char[0]).Split(new char [2]{'\n', '\r'});
+            split = stackTrace.TrimEnd().Split(new char [2]{'\n', '\r'});
             for(int i = 0; i < split.Length; i++)
             {
                 split[i] = string.IsNullOrEmpty(split[i]) ? string.Empty : string.Format("\t{0}", split[i]);
             }
             
-            sb.AddRange(split);
+            lines.AddRange(split);
         }
     }    
 }
