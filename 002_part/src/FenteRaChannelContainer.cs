@@ -308,14 +308,14 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 		private int index =0;
 		private Vector3 originalPos = Vector3.zero;
 		private Vector3 bouncePos {get; set;}
-		public FenteRaChannelTV(FenteRaChannelContainer self, CrossMarketBanner banner, float zOffset, int renderQueue, int index) {
-            selectedTexture = CrossMarketTexture.Create(self.selectedTV, "selected", Quaternion.identity);
+		public FenteRaChannelTV(FenteRaChannelContainer channel, CrossMarketBanner banner, float zOffset, int renderQueue, int index) {
+            selectedTexture = CrossMarketTexture.Create(channel.selectedTV, "selected", Quaternion.identity);
             selectedTexture.renderer.material.renderQueue = renderQueue;
 
-            unselectedTexture = CrossMarketTexture.Create(self.unselectedTV, "unselected", Quaternion.identity);
+            unselectedTexture = CrossMarketTexture.Create(channel.unselectedTV, "unselected", Quaternion.identity);
             unselectedTexture.renderer.material.renderQueue = renderQueue;
 
-			newTexture= CrossMarketTexture.Create(self.newTV, "newTV", Quaternion.identity);
+			newTexture= CrossMarketTexture.Create(channel.newTV, "newTV", Quaternion.identity);
 			newTexture.renderer.material.renderQueue = renderQueue;
 
 			float bannerWidth = banner.collider.bounds.extents.x;
@@ -328,16 +328,16 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 			pos.x = bannerWidth - selectedTexture.collider.bounds.extents.x*(1+2*index);
 			// Icons go on the side of the banner facing away from the docked screen edge, the
 			// opposite side from the logo and fold button.
-			if (self.dock == FenteRaChannelContainer.DockType.Bottom) {
+			if (channel.dock == FenteRaChannelContainer.DockType.Bottom) {
 				pos.y = bannerHeight + selectedTexture.collider.bounds.extents.y;
 			} else {
 				pos.y = -bannerHeight - selectedTexture.collider.bounds.extents.y;
 			}
 			pos.z = zOffset;
 
-			selectedTexture.transform.parent = self.transform;
-			unselectedTexture.transform.parent = self.transform;
-			newTexture.transform.parent = self.transform;
+			selectedTexture.transform.parent = channel.transform;
+			unselectedTexture.transform.parent = channel.transform;
+			newTexture.transform.parent = channel.transform;
 			selectedTexture.transform.localPosition = pos;
 			unselectedTexture.transform.localPosition = pos;
 			newTexture.transform.localPosition = pos;
@@ -345,14 +345,14 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 			originalPos = pos;
 			// The bounce lifts 10 units away from the dock edge: up when docked at the bottom,
 			// down when docked at the top.
-			bouncePos = originalPos + new Vector3(0, (self.dock == FenteRaChannelContainer.DockType.Bottom) ? 10 : -10, 0);
+			bouncePos = originalPos + new Vector3(0, (channel.dock == FenteRaChannelContainer.DockType.Bottom) ? 10 : -10, 0);
 
 			this.index = index;
 			this.banner = banner;
 
 			// Relies on SetCurrent having run before the icons are built, so currentBanner is
 			// already set when the initial state is chosen.
-			bool selected = self.currentBanner == banner;
+			bool selected = channel.currentBanner == banner;
 			bool viewed = banner.WasViewedOnLoad;
 			if (!viewed) {
 			    if (selected) {
@@ -372,9 +372,9 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 			}
 		}
 
-		public void Update(FenteRaChannelContainer self) {
+		public void Update(FenteRaChannelContainer channel) {
 			currentState.Update(this);
-			currentBounceState.Update(this, self);
+			currentBounceState.Update(this, channel);
 		}
 
 		public void OnSelect(CrossMarketBanner selectedBanner) {
@@ -440,8 +440,6 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 				if (elapsed >= duration) {
 					// transition to jump
 					self.ChangeBounceState(new Jump());
-				} else {
-
 				}
 			}
 			public void LeaveState(FenteRaChannelTV self) {}
@@ -863,13 +861,13 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 		private Vector3 to = Vector3.zero;
 		private State nextState;
 		private float startTime;
-		private FoldTween type;
+		private FoldTween tween;
 
-		public TransitionTo(State nextState, Vector3 from, Vector3 to, FoldTween type) {
+		public TransitionTo(State nextState, Vector3 from, Vector3 to, FoldTween tween) {
 			this.nextState = nextState;
 			this.from = from;
 			this.to = to;
-			this.type = type;
+			this.tween = tween;
 		}
 
 		public void EnterState(FenteRaChannelContainer self) {
@@ -883,10 +881,10 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 			float elapsed = Now - startTime;
 			// When the transition ends, the next state's EnterState snaps to the exact end
 			// position, covering the last partial step.
-			if (elapsed >= type.duration) {
+			if (elapsed >= tween.duration) {
 				self.ChangeState(nextState);
 			} else {
-				float t = Equations.ChangeFloat(elapsed, 0f, 1f, type.duration, type.ease);
+				float t = Equations.ChangeFloat(elapsed, 0f, 1f, tween.duration, tween.ease);
 				self.transform.position = Vector3.Lerp(from, to, t);
 			}
 		}
@@ -942,7 +940,7 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 					int i = self.index;
 					// Modulo by banners.Count; the count is known to be above zero here because
 					// this state is reached only after banners arrived.
-					i = (++i) % self.banners.Count;
+					i = (i + 1) % self.banners.Count;
 					self.SetCurrent(i);
 				}
 			}
@@ -1066,12 +1064,12 @@ public class FenteRaChannelContainer : CrossMarketContainer {
 		currentBanner = null;
 		
 		for (int i = 0; i < banners.Count; ++i) {
-			CrossMarketBanner go = banners[i];
+			CrossMarketBanner banner = banners[i];
 			// Only the chosen banner draws; all others have their renderers turned off.
 			bool setActive = index == i;
 			
 			// enable/disable renderers
-			Enable(go, setActive);
+			Enable(banner, setActive);
 
 			if (index == i) {
 				currentBanner = banners[i];
