@@ -141,7 +141,7 @@ public class CrashUploaderGUI : DebugGUI.Element
             
         // add time to log
 
-        string[] split = logString.TrimEnd(new char[0]).Split(new char [2]{'\n', '\r'});
+        string[] split = logString.TrimEnd().Split(new char [2]{'\n', '\r'});
         for(int i = 0; i < split.Length; i++)
         {
             if(i == 0)
@@ -165,7 +165,7 @@ public class CrashUploaderGUI : DebugGUI.Element
         {
             log.AppendLine();
             
-            split = stackTrace.TrimEnd(new char[0]).Split(new char [2]{'\n', '\r'});
+            split = stackTrace.TrimEnd().Split(new char [2]{'\n', '\r'});
             for(int i = 0; i < split.Length; i++)
             {
 				log.AppendLine(string.IsNullOrEmpty(split[i]) ? string.Empty : string.Format("\t{0}", split[i]));

@@ -75,14 +75,12 @@ public abstract class CrossMarketBaseView : MonoBehaviour
 
 	private void SetLayers()
 	{
-		int layer = CrossMarketRenderingHelper.Layer;
-		this.root.BroadcastMessage("SetLayer", layer, SendMessageOptions.DontRequireReceiver);
+		this.root.BroadcastMessage("SetLayer", CrossMarketRenderingHelper.Layer, SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void ResetLayers()
 	{
-		int layerDisabled = CrossMarketRenderingHelper.LayerDisabled;
-		this.root.BroadcastMessage("SetLayer", layerDisabled, SendMessageOptions.DontRequireReceiver);
+		this.root.BroadcastMessage("SetLayer", CrossMarketRenderingHelper.LayerDisabled, SendMessageOptions.DontRequireReceiver);
 	}
 
 	private void OnPostRender()

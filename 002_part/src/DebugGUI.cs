@@ -28,7 +28,7 @@ public class DebugGUI : UnityEngine.MonoBehaviour
 
         if (_instance == null)
         {
-            GameObject go = new GameObject(typeof(DebugGUI).ToString(), typeof(DebugGUI));
+            new GameObject(typeof(DebugGUI).ToString(), typeof(DebugGUI));
         }
     }
     

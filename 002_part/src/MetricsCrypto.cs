@@ -26,7 +26,7 @@ internal class MetricsCrypto
         RSACryptoServiceProvider rsaCrypto = new RSACryptoServiceProvider(2048);
         Dictionary<string, string> data = new Dictionary<string, string>
         {
-            {"crypto", 1.ToString()},
+            {"crypto", "1"},
             {"crypto_action", "pub"},
             {"key", EncodeRSAKey(rsaCrypto)}
         };
@@ -46,8 +46,7 @@ internal class MetricsCrypto
         writer.Flush();
         data.Flush();
 
-        string key = Convert.ToBase64String(data.ToArray());
-        return key;
+        return Convert.ToBase64String(data.ToArray());
     }
 
     private void BeginExchange(Dictionary<string, object> response, Action callback, Action<string> errorCallback, RSA rsaCrypto)
@@ -80,7 +79,7 @@ internal class MetricsCrypto
 
         Dictionary<string, string> data = new Dictionary<string, string>
         {
-            {"crypto", 1.ToString()},
+            {"crypto", "1"},
             {"crypto_action", "sym"},
             {"key", Convert.ToBase64String(encrypted3DES)},
             {"sid", sessionId.ToString()}
@@ -91,15 +90,15 @@ internal class MetricsCrypto
 
     private void ExtractEncrypted3DES(RSA rsaCrypto, byte[] sym, out byte[] otherIV, out byte[] otherKey)
     {
-        byte[] symChecked = rsaCrypto.DecryptValue(sym);
+        byte[] symDecrypted = rsaCrypto.DecryptValue(sym);
 
-        byte ivLength = symChecked[0];
-        byte keyLength = symChecked[1];
+        byte ivLength = symDecrypted[0];
+        byte keyLength = symDecrypted[1];
 
         otherIV = new byte[ivLength];
         otherKey = new byte[keyLength];
-        Array.Copy(symChecked, 2, otherIV, 0, ivLength);
-        Array.Copy(symChecked, 2 + ivLength, otherKey, 0, keyLength);
+        Array.Copy(symDecrypted, 2, otherIV, 0, ivLength);
+        Array.Copy(symDecrypted, 2 + ivLength, otherKey, 0, keyLength);
     }
 
     private byte[] Encode3DES(TripleDES tdes, int rsaLength)
@@ -255,7 +254,7 @@ internal class MetricsCrypto
         string cryptoBase64 = Convert.ToBase64String(cryptoBytes);
 
         data.Clear();
-        data["crypto"] = 1.ToString();
+        data["crypto"] = "1";
         data["sid"] = sessionId.ToString();
         data["data"] = cryptoBase64;
     }
